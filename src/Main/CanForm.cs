@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 using System.IO;
-using CanComm;
+using static Main.CanComm;
 using Main.Data;
 using MessageControls;
 using Main.Controls;

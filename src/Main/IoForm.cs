@@ -164,10 +164,10 @@ namespace Main
       Data.IODevice.IOSignalNames sn;
       for (i = 0; i < inCount; i++)
       {
-        sn = Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.IOM_DIN, i);
+        sn = Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.TYPE_DIN, i);
         if (i == inputPanel.Ignition)
         {
-          Data.IODevice.IOSignalNames ign = Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.IOM_DIN, 9999);
+          Data.IODevice.IOSignalNames ign = Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.TYPE_DIN, 9999);
           if (ign != null)
           {
             Data.IODevice.IOSignalNames sign = new Data.IODevice.IOSignalNames();
@@ -184,31 +184,31 @@ namespace Main
       inputPanel.updateName();
 
       for (i = 0; i < outCount; i++)
-        outputPanel.SetName(i, Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.IOM_DOUT, i));
+        outputPanel.SetName(i, Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.TYPE_DOUT, i));
       for (i = outCount; i < outputPanel.CountMax; i++)
         outputPanel.SetName(i, null);
       outputPanel.updateName();
 
       for (i = 0; i < swCount; i++)
-        swPanel.SetName(i, Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.IOM_DIP, i));
+        swPanel.SetName(i, Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.TYPE_DIP, i));
       for (i = swCount; i < swPanel.CountMax; i++)
         swPanel.SetName(i, null);
       swPanel.updateName();
 
       for (i = 0; i < ledCount; i++)
-        ledPanel.SetName(i, Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.IOM_LED, i));
+        ledPanel.SetName(i, Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.TYPE_LED, i));
       for (i = ledCount; i < ledPanel.CountMax; i++)
         ledPanel.SetName(i, null);
       ledPanel.updateName();
 
       for (i = 0; i < ainCount; i++)
-        aInputPanel.SetName(i, Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.IOM_AIN, i));
+        aInputPanel.SetName(i, Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.TYPE_AIN, i));
       for (i = ainCount; i < aInputPanel.CountMax; i++)
         aInputPanel.SetName(i, null);
       aInputPanel.updateName();
 
       for (i = 0; i < aoutCount; i++)
-        aOutputPanel.SetName(i, Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.IOM_AOUT, i));
+        aOutputPanel.SetName(i, Data.IODevice.GetName(dev, IoNames, Data.IO_TYPES.TYPE_AOUT, i));
       for (i = aoutCount; i < aOutputPanel.CountMax; i++)
         aOutputPanel.SetName(i, null);
       aOutputPanel.updateName();

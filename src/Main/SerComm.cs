@@ -1,6 +1,6 @@
 using Main.Controls.Containers;
 using Main.Data;
-using Main.Data.Log;
+using static Main.Data.Log;
 using Main.Properties;
 using System;
 using System.Collections.Generic;

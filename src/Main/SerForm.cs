@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Threading;
 using Main.Data;
-using SerComm;
+using static Main.SerComm;
 using Main.Controls;
 using System.IO;
 using Main.Controls.Containers;
@@ -128,7 +128,7 @@ namespace Main
             {
                 if (le.Type == LogType.SER)
                 {
-                    if (le.Dir != LogDir.INFO)
+                    if (le.Dir != LogDir.None)
                     {
                         update_data = true;
                     }
@@ -406,7 +406,7 @@ namespace Main
             }
             else
             {
-                if (le.Dir == LogDir.INFO)
+                if (le.Dir == LogDir.None)
                 {
                     string tmp = string.Format("Time: {0}\n{2}\n", le.Time.ToString(), le.Level, le.Message);
                     if (le.RawData != null)

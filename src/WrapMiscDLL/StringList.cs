@@ -1,5 +1,5 @@
 using Main.Controls.Logs;
-using Main.Data.Log;
+using static Main.Data.Log;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -9,7 +9,7 @@
 using Main.Controls.Containers;
 using Main.Controls.Logs;
 using Main.Data;
-using Main.Data.Log;
+using static Main.Data.Log;
 using System;
 using System.ComponentModel;
 using System.IO;

@@ -74,6 +74,12 @@ namespace Main.Data
 
         private readonly Dictionary<string, CommModule> modules = new Dictionary<string, CommModule>();
 
+        public static class ERRORS
+        {
+            public const int WAITING_FOR_DEVICE = 0;
+            public const int INVALID_RT_VERSION = 1;
+        }
+
         public int DeviceConnectError
         {
             get { return deviceConnectError; }

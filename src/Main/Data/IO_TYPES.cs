@@ -6,6 +6,7 @@ using System;
 namespace Main.Data {
   [Flags]
   public enum IO_MODE : uint {
+    VIRT_IO_OFF = 0,
     IOEXT_STAT_DEV_BAD = 0x00000008,
     IOEXT_STAT_DEV_LOST = 0x00000010,
     IOEXT_STAT_AIN_BAD = 0x00010000,

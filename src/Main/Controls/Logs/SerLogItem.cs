@@ -1,4 +1,4 @@
-using Main.Data.Log;
+using static Main.Data.Log;
 using System.Drawing;
 
 namespace Main.Controls.Logs

@@ -7,7 +7,7 @@
 using System;
 using System.Windows.Forms;
 
-using Main.Data.Log;
+using static Main.Data.Log;
 
 
 namespace Main.Modules.CAN
