@@ -149,10 +149,10 @@ namespace MQTTnet.Client
 
         public async Task SubscribeAsync(MqttTopicFilter filter)
         {
-            MemoryStream body = new MemoryStream();
-            WriteString(body, filter.Topic);
-            body.WriteByte((byte)filter.QualityOfServiceLevel);
-            byte[] suback = await Request(SUBSCRIBE, 2, body);
+            MemoryStream filters = new MemoryStream();
+            WriteString(filters, filter.Topic);
+            filters.WriteByte((byte)filter.QualityOfServiceLevel);
+            byte[] suback = await Request(SUBSCRIBE, 2, new MemoryStream(), filters.ToArray());
             if (suback.Length < 1 || suback[0] == 0x80)
                 throw new MqttCommunicationException("Subscribing to " + filter.Topic + " failed.");
         }
