@@ -77,8 +77,9 @@ namespace Main
 			streamWriter.WriteLine(str);
 			streamWriter.Flush();
 			// Blocks until the client has read everything written, so Write returns only after the
-			// line was taken.
-			namedPipeServer.WaitForPipeDrain();
+			// line was taken. Pipes on Unix are sockets without that wait; the flushed line is sent.
+			if (Environment.OSVersion.Platform != PlatformID.Unix)
+				namedPipeServer.WaitForPipeDrain();
 		}
 		public string Read()
 		{

@@ -114,6 +114,11 @@ namespace Main
             }
         }
 
+        /// <summary>
+        /// True under Mono, where the user32 and hhctrl.ocx calls below do not exist.
+        /// </summary>
+        public static readonly bool IsMono = Type.GetType("Mono.Runtime") != null;
+
         static string HelpFile = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "RTCUIEX.chm");
         static Hashtable boundHelpControls = new Hashtable();
         static Control parentControl = new Control();
@@ -211,7 +216,10 @@ namespace Main
                 if (topicID != null)
                 {
                     // show the help
-                    HtmlHelp(new HandleRef(parentControl, IntPtr.Zero), HelpFile, HH_HELP_CONTEXT, int.Parse(topicID));
+                    if (IsMono)
+                        OpenHelpFile();
+                    else
+                        HtmlHelp(new HandleRef(parentControl, IntPtr.Zero), HelpFile, HH_HELP_CONTEXT, int.Parse(topicID));
                 }
             }
         }
@@ -219,7 +227,30 @@ namespace Main
         public static void ShowHelp(Control ctl)
         {
             // show the help
-            HtmlHelp(new HandleRef(parentControl, IntPtr.Zero), HelpFile, HH_DISPLAY_TOC, (string)null);
+            if (IsMono)
+                OpenHelpFile();
+            else
+                HtmlHelp(new HandleRef(parentControl, IntPtr.Zero), HelpFile, HH_DISPLAY_TOC, (string)null);
+        }
+
+        /// <summary>
+        /// Without HTML Help the help file goes to the desktop's viewer for it.
+        /// </summary>
+        static void OpenHelpFile()
+        {
+            if (!File.Exists(HelpFile))
+            {
+                MessageBox.Show("The help file " + HelpFile + " is missing.", "Help", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            try
+            {
+                System.Diagnostics.Process.Start("xdg-open", "\"" + HelpFile + "\"");
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("No viewer for " + HelpFile + ": " + ex.Message, "Help", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
         }
 
         public static void DataGridViewUpdateEnabled(DataGridView dgv)
@@ -262,6 +293,9 @@ namespace Main
 
         public static void ShowSystemMenu(IntPtr hWnd, Point pos)
         {
+            // Mono has no system menu.
+            if (IsMono)
+                return;
             IntPtr hMenu = (IntPtr)TrackPopupMenu(GetSystemMenu(hWnd, false), 0x00000100, pos.X, pos.Y, 0, hWnd, IntPtr.Zero);
 
             if ((int)hMenu > 0)
@@ -270,13 +304,39 @@ namespace Main
 
         public static void WindowStartMove(IntPtr hWnd)
         {
+            if (IsMono)
+            {
+                // Without the caption hit test the window follows the mouse until the button is up.
+                Control win = Control.FromHandle(hWnd);
+                Point start = Cursor.Position, origin = win.Location;
+                Timer follow = new Timer { Interval = 15 };
+                follow.Tick += (s, e) =>
+                {
+                    if ((Control.MouseButtons & MouseButtons.Left) == 0)
+                        follow.Dispose();
+                    else
+                        win.Location = new Point(origin.X + Cursor.Position.X - start.X, origin.Y + Cursor.Position.Y - start.Y);
+                };
+                follow.Start();
+                return;
+            }
             ReleaseCapture();
             SendMessage(hWnd, WM_NCLBUTTONDOWN, (IntPtr)HT_CAPTION, (IntPtr)(0));
         }
 
         public static int DpiScale(Control c, int v)
         {
-            return v * c.DeviceDpi / 96;
+            return v * Dpi(c) / 96;
+        }
+
+        /// <summary>
+        /// The control's DPI, read from its Graphics (Control.DeviceDpi does not exist under Mono);
+        /// the screen's while the control has no window yet.
+        /// </summary>
+        public static int Dpi(Control c)
+        {
+            using (Graphics g = c.IsHandleCreated ? c.CreateGraphics() : Graphics.FromHwnd(IntPtr.Zero))
+                return (int)g.DpiX;
         }
     }
 }

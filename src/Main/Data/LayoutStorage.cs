@@ -71,7 +71,7 @@ namespace Main.Data
             {
                 if (data.version != null)
                 {
-                    Version ver = new Version(data.version);
+                    Version ver = new Version(data.version.Split('+')[0]);
                     int val = ver.Major * 100 + ver.Minor;
                 }
 
