@@ -1,7 +1,7 @@
 /*
  * MixedEdit over a buffer of MaxLength bytes kept in a FixedByteProvider: edits overwrite bytes
- * and never change the buffer's size. Packet.Len is set in the length box, or is the whole buffer
- * where ReadOnlyLength; Packet.Data gets the whole buffer where AlwaysFullData, else the first Len
+ * and never change the buffer's size. Packet.Len is the count of bytes typed or set in the length
+ * box, or is the whole buffer where ReadOnlyLength; Packet.Data gets the whole buffer where AlwaysFullData, else the first Len
  * bytes, always as a new array. An array that the owner puts into Packet.Data itself is taken in
  * on the next Invalidate, show or focus.
  */
@@ -32,6 +32,8 @@ namespace MessageControls
         protected override void TextEdited(byte[] bytes)
         {
             store.WriteRange(bytes, bytes.Length);
+            if (LengthEditable)
+                SetLengthBox(len = bytes.Length);
             HandOut();
         }
 

@@ -16,11 +16,11 @@ namespace MessageControls
         public enum EditModeType { MODE_HEX, MODE_TEXT }
 
         protected readonly TextBox box = new TextBox { Name = "dataBox", Multiline = true, ScrollBars = ScrollBars.Vertical, Dock = DockStyle.Fill, Font = new Font(FontFamily.GenericMonospace, 9f) };
-        protected readonly NumericUpDown lenBox = new NumericUpDown { Name = "lenBox", Width = 60, Maximum = 0xFFFF, Enabled = false };
+        protected readonly NumericUpDown lenBox = new NumericUpDown { Name = "lenBox", Width = 60, Maximum = 16, Enabled = false };
         readonly FlowLayoutPanel lenRow = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, Visible = false };
         PacketData packet = new PacketData();
         EditModeType mode;
-        int maxLength = 0xFFFF, groupSize = 1;
+        int maxLength = 16, groupSize = 1;
         bool showLength, readOnly, showing;
 
         public MixedEdit()
@@ -108,8 +108,13 @@ namespace MessageControls
         {
             packet.Data = bytes;
             packet.Len = bytes.Length;
+            SetLengthBox(bytes.Length);
+        }
+
+        protected void SetLengthBox(int len)
+        {
             showing = true;
-            lenBox.Value = bytes.Length;
+            lenBox.Value = len;
             showing = false;
         }
 

@@ -77,6 +77,23 @@ namespace InstExec.Tests
         }
 
         [Fact]
+        public void FixedLengthPanelSendsTheTypedBytesWithTheirId()
+        {
+            var mc = Open(Ui.Run(() => new MessageControl { DefaultBinary = true, FixedLength = true, MaxLength = 8, ShowID = true }));
+            Ui.Run(() =>
+            {
+                mc.SendPacket += (s, p) => sent.Add((DateTime.Now, p));
+                mc.EnableSending(true);
+                Find<NumericUpDown>(mc, "idBox").Value = 0x123;
+                Type(mc, "dataBox", "11 22 33");
+                Click(mc, "sendButton");
+            });
+            var packet = Assert.Single(sent).packet;
+            Assert.Equal(new byte[] { 0x11, 0x22, 0x33 }, packet.Data);
+            Assert.Equal(0x123u, packet.ID);
+        }
+
+        [Fact]
         public void SavedPacketListSurvivesReloadFromSaveFile()
         {
             var first = OpenSendPanel();
