@@ -2,17 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Be.Windows.Forms;
 using Main.Data;
-using Main.Dialogs;
 
 namespace Main.Modules.Core
 {	
-	public delegate void StatusHandler(uint key1, uint key2, sbyte status, uint flags);	
-	public delegate void VarUpdatedHandler(uint key1, uint key2, ushort task_id, uint thr_ref, uint var_ref, VarFlags flags, int start_idx, uint size, byte[] data);
-	public delegate void StartStopStatusHandler(ushort task_id, uint dseg_ref, int start, int res, int status, bool starting, bool stopped);
-	public delegate void StackUpdateHandler(ushort task_id, uint dseg_ref, int start_idx, uint thr_ref, List<(uint, uint)> stack);
-	
 	public class InsightComm : InsightData
 	{
 		private static readonly InsightComm instance = new InsightComm();

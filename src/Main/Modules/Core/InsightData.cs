@@ -21,7 +21,7 @@ namespace Main.Modules.Core {
     /// they omit it, whatever an implementation declares.
     /// </summary>
     bool ReadVar(Core.nodeData nd, int start, uint elem_count, uint elem_size, bool raw = false);
-    bool ReadVarRef(Main.Data.vmapTask task, UInt32 threadRef, UInt32 n_ref, bool access, int start, uint elem_count, uint elem_size, bool raw = false);
+    bool ReadVarRef(vmapTask task, UInt32 threadRef, UInt32 n_ref, bool access, int start, uint elem_count, uint elem_size, bool raw = false);
 
     /// <summary>
     /// Thread reads use these calls, separate from the variable read transaction above.
@@ -32,7 +32,7 @@ namespace Main.Modules.Core {
     bool ReadThread(Core.nodeData nd, int start, uint elem_count, uint elem_size);
 
     bool WriteVar(Core.nodeData nd, int AccessOffset, int start, uint elem_count, uint elem_size, byte[] data);
-    void PrepareData(Main.Data.vmapTask task);
+    void PrepareData(vmapTask task);
 
     void StartWrite();
     void PerformWrite();

@@ -1,5 +1,4 @@
 using Main;
-using Main.Forms;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,4 +1,3 @@
-using Be.Windows.Forms;
 using Main.Controls.Containers;
 using System;
 using System.Collections.Generic;
@@ -8,11 +7,7 @@ using System.Xml.Serialization;
 using Main.Modules.Core;
 using System.Collections;
 using System.Net.Sockets;
-using Main.Modules.Attributes;
-using Main.Lib;
-using Main.Controls.Core;
 using Main.Controls;
-using Main.Controls.Containers.Core;
 
 namespace Main.Modules.Core
 {

@@ -11,20 +11,10 @@ using System.Net.NetworkInformation;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.IO;
-using System.ServiceProcess;
 
 // Vessel, FST_Files
 using Main.Controls.Containers;
-using Main.Lib.Protocol;
-using Main.FST_Files;
-using Main.Lib;
 using Main.Modules.Core;
-using Main.Lib.Initialization;
-using Main.Lib.ServiceAccessor;
-using Main.Modules.Attributes;
-using Main.Controls.Containers.Core;
-using Main.Controls.Core;
-using Main.Lib.Editor;
 using Main.Controls;
 
 namespace Main.Modules.Core

@@ -298,7 +298,7 @@ namespace Main.Modules.Core
                     {
                         AddVar(image.global, var);
                     }
-                    else if((var.scope & VmapScope.BITMASK) == VmapScope.PROGRAM)
+                    else if((var.scope & VmapScope.PROGRAM) == VmapScope.PROGRAM)
                     {
                         AddVar(image.program, var);
                     }
