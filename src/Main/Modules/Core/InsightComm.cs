@@ -381,7 +381,7 @@ namespace Main.Modules.Core
 				if (node.Data is ThreadData)
 					((ThreadData)node.Data).ResetStack();
 				task_id = node.task.task_ref;
-				dseg_ref = node.var.dseg_ref;
+				dseg_ref = node.Ref;
 			}
 
 			if (DeviceComm.Instance.DeviceConnected)

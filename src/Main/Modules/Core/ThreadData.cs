@@ -612,7 +612,7 @@ namespace Main.Modules.Core
             for (int i = stack.Count - 1; i >= 0; i--) {
                 nodes[i] = CreateStackCodeNode(i, thr_node.task, td, stack[i]);
 
-                if (i > 1) {
+                if (i > 0) {
                     if (stack[i].NodeRef != null && stack[i-1].entry.type == StackEntryType.FUNCTION_BLOCK) {
                         nodeData block = stack[i].NodeRef.GetBlock(VarType.MakeRef(stack[i-1].stack_ref, VarType.FUB));
 
