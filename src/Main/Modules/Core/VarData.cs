@@ -1,4 +1,3 @@
-using Main.Controls.Containers;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

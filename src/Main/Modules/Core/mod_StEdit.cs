@@ -13,7 +13,6 @@ using System.Xml.Serialization;
 using System.IO;
 
 // Vessel, FST_Files
-using Main.Controls.Containers;
 using Main.Modules.Core;
 using Main.Controls;
 
