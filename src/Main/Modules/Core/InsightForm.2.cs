@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Threading;
 using System.Diagnostics;
-using Be.Windows.Forms;
 using Main.Controls.Containers;
 
 namespace Main.Modules.Core
@@ -61,7 +60,7 @@ namespace Main.Modules.Core
             }
 
             lblPath.Visible = varPath.Visible = !nd.DynamicNode && !String.IsNullOrEmpty(nd.Path);
-            varPath.Text = nd.Path.Replace("•", "•\x200B");
+            varPath.Text = nd.Path?.Replace("•", "•\x200B");
 
             varEditControl.Data = null; // Prevent updates
 
@@ -248,7 +247,7 @@ namespace Main.Modules.Core
                         if (nd.GlobalRef != null && nd.GlobalRef.IsThread) {
                             var thr_dt = nd.GlobalRef.Data as ThreadData;
                             if (thr_dt != null) {
-                                varThread.Text = thr_dt.GetThreadState();
+                                varThread.Text = thr_dt.GetThreadState(true);
                             }
                         }
                     }
@@ -455,7 +454,7 @@ namespace Main.Modules.Core
                 }
                 else
                 {
-                    threadStatus.Text = td.GetThreadState();
+                    threadStatus.Text = td.GetThreadState(true);
                     threadTree.Visible = false;
                     threadStatus.Visible = true;
 
@@ -539,7 +538,7 @@ namespace Main.Modules.Core
             return null;
         }
 
-        private void IeData_VarUpdated(UInt32 key1, UInt32 key2, ushort task_id, UInt32 thr_ref, UInt32 var_ref, VarType.VarFlags flags, int start_idx, uint size, byte[] data)
+        private void IeData_VarUpdated(UInt32 key1, UInt32 key2, ushort task_id, UInt32 thr_ref, UInt32 var_ref, VarFlags flags, int start_idx, uint size, byte[] data)
         {
             if (tasks != null)
             {

@@ -5,17 +5,13 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using Aga.Controls.Tree;
 using Microsoft.Win32;
-using Be.Windows.Forms;
 using Main.Controls.Containers;
 using MessageControls;
 using System.Drawing.Imaging;
 using System.Security.Policy;
 using System.Linq;
-using MessageControls.MessageData;
 using System.Globalization;
 using Main.Data;
-using Main.Tools;
-using static Main.Controls.Inputs.CueTextBox;
 using System.Threading;
 using Aga.Controls.Tree.NodeControls;
 
@@ -257,7 +253,7 @@ namespace Main.Modules.Core
 
 		private void editToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			if (currentNode != null && currentNode.CanDirectEdit && currentNode.type == nodeData.nodeType.VARIABLE && currentNode.@var.Type.Flags.HasFlag(VarType.VarFlags.WRITEABLE))
+			if (currentNode != null && currentNode.CanDirectEdit && currentNode.type == nodeData.nodeType.VAR && currentNode.@var.Type.Flags.HasFlag(VarType.VarFlags.WRITEABLE))
 			{
 				if (currentNode.@var.IsArray && currentNode.index < 0) return;
 

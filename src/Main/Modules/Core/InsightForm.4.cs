@@ -3,8 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Aga.Controls.Tree;
-using Main.Events.ThreadContext;
-using Main.Utils;
 
 namespace Main.Modules.Core
 {

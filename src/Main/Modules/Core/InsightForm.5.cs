@@ -198,8 +198,6 @@ namespace Main.Modules.Core
             MAP_WRONG_KEY = 2
         }
 
-        private delegate void UpdateTreeHandler(vmapTask[] tasks, string err);
-
         public static List<Label> labels = new List<Label>();
     }
 

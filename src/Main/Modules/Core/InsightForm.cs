@@ -1,7 +1,6 @@
 using Aga.Controls.Tree.NodeControls;
 using Main.Controls.Containers;
 using Main.Data;
-using Main.Forms;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -739,7 +738,7 @@ namespace Main.Modules.Core
             add += "Global ref: " + (nd.GlobalRef == null ? "null" : nd.GlobalRef.Path + "  " + nd.GlobalRef.Title) + Environment.NewLine;
             add += "Access ref: " + (nd.AccessRef == null ? "null" : nd.AccessRef.Path + "  " + nd.AccessRef.Title) + ", Offset: " + nd.AccessOffset + Environment.NewLine;
             add += "Arr type: " + nd.arr_type + ", low: " + nd.arr_low + ", high: " + nd.arr_high + Environment.NewLine;
-            if (nd.type == NodeType.NODE_UINT16)
+            if (nd.type == nodeData.nodeType.VAR)
             {
                 add += "Val upd: " + nd.LastUpdStr() + Environment.NewLine;
                 add += "Val: " + nd.GetValue() + Environment.NewLine;
