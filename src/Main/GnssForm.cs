@@ -477,9 +477,9 @@ namespace Main
         {
             return new CoordinateBox.DecimalMinutesData
             {
-                degree = val / 1000000,
-                min = val / 10000 % 100,
-                decMin = val % 10000,
+                degree = Math.Abs(val) / 1000000,
+                min = Math.Abs(val) / 10000 % 100,
+                decMin = Math.Abs(val) % 10000,
                 posDir = val > 0,
             };
         }

@@ -179,7 +179,7 @@ namespace Main.Modules.GNSS
 
         public override string GetNmea(GnssGenConfig cfg)
         {
-            string str = string.Format(CultureInfo.InvariantCulture, "GGA,{0},{1},{2},{3:D1},{4:D2},{5:N},{6:N},{7},{8:N},{9}",
+            string str = string.Format(CultureInfo.InvariantCulture, "GGA,{0},{1},{2},{3:D1},{4:D2},{5:N},{6:F2},{7},{8:N},{9}",
                 Time.ToNmea(cfg),
                 Lat.ToNmea(cfg), Lon.ToNmea(cfg),
                 Quality, NumSv, HDOP,
