@@ -54,14 +54,10 @@ namespace DataGridViewNumericUpDownElements
 
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
-            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
             if (DataGridView.EditingControl is DataGridViewNumericUpDownEditingControl ctl)
             {
-                ctl.Minimum = Minimum;
-                ctl.Maximum = Maximum;
-                decimal v;
-                decimal.TryParse(Convert.ToString(initialFormattedValue), out v);
-                ctl.Value = Math.Max(Minimum, Math.Min(Maximum, v));
+                ctl.ApplyCellStyleToEditingControl(dataGridViewCellStyle);
+                ctl.Load(Minimum, Maximum, initialFormattedValue);
             }
         }
     }
@@ -80,6 +76,16 @@ namespace DataGridViewNumericUpDownElements
         {
             get => GetEditingControlFormattedValue(DataGridViewDataErrorContexts.Formatting);
             set { if (decimal.TryParse(Convert.ToString(value), out decimal v)) Value = Math.Max(Minimum, Math.Min(Maximum, v)); }
+        }
+
+        internal void Load(decimal min, decimal max, object formattedValue)
+        {
+            changing = true;
+            Minimum = min;
+            Maximum = max;
+            EditingControlFormattedValue = formattedValue;
+            EditingControlValueChanged = false;
+            changing = false;
         }
 
         public object GetEditingControlFormattedValue(DataGridViewDataErrorContexts context)
