@@ -148,11 +148,11 @@ namespace Main {
 
             ImageList il;
 
-            if (DeviceDpi < 144) {
+            if (Utils.Dpi(this) < 144) {
                 il = usbImages_16;
-            } else if (DeviceDpi < 192) {
+            } else if (Utils.Dpi(this) < 192) {
                 il = usbImages_24;
-            } else if (DeviceDpi < 288) {
+            } else if (Utils.Dpi(this) < 288) {
                 il = usbImages_32;
             } else {
                 il = usbImages_48;
