@@ -336,7 +336,7 @@ namespace Main
 
     private void sendCollapse_FlexibleChanged(object sender, EventArgs e)
     {
-      ((TableCollapseButton) sender).UpdateFormHeight((Form) this, this.tableLayoutPanel1, e);
+      ((TableCollapseButton) sender).UpdateFormHeight(this, this.tableLayoutPanel1, e);
     }
 
     private void smsLogList_ShowEntry(object sender, Log.LogEntry le)

@@ -82,7 +82,7 @@ namespace Main.Modules.GSM
 
         public enum VoiceEvent : byte
         {
-            GSM_VOICE_EVENT_NONE, GSM_VOICE_EVENT_RING, GSM_VOICE_EVENT_CALL, GSM_VOICE_EVENT_ANSWER, GSM_VOICE_EVENT_HANGUP, GSM_VOICE_EVENT_NOCARRIER, GSM_VOICE_EVENT_BUSY, GSM_VOICE_EVENT_NODIAL, GSM_VOICE_EVENT_TIMEOUT, GSM_VOICE_EVENT_REJECT, GSM_VOICE_EVENT_ACCEPT, GSM_VOICE_EVENT_UNKNOWN, GSM_VOICE_EVENT_DTMF_IN, GSM_VOICE_EVENT_DTMF_OUT
+            GSM_VOICE_EVENT_NONE, GSM_VOICE_EVENT_RING, GSM_VOICE_EVENT_CALL, GSM_VOICE_EVENT_ANSWER, GSM_VOICE_EVENT_HANGUP, GSM_VOICE_EVENT_NOCARRIER, GSM_VOICE_EVENT_BUSY, GSM_VOICE_EVENT_NODIAL, GSM_VOICE_EVENT_TIMEOUT, GSM_VOICE_EVENT_REJECT, GSM_VOICE_EVENT_ACCEPT, GSM_VOICE_EVENT_UNKNOWN, GSM_VOICE_EVENT_DTMF_IN, GSM_VOICE_EVENT_DTMF_OUT, GSM_VOICE_EVENT_CALLERID
         }
 
         public enum GsmProviderState : byte
@@ -359,7 +359,7 @@ namespace Main.Modules.GSM
                             string phone = DeviceComm.ReadString(br);
                             VoicePhone = phone;
                             AddLog("Voice phone: {0}", phone);
-                            VoiceUpdated?.Invoke(VoiceEvent.GSM_VOICE_EVENT_NONE, 0, VoicePhone);
+                            VoiceUpdated?.Invoke(VoiceEvent.GSM_VOICE_EVENT_CALLERID, 0, VoicePhone);
                             break;
                     }
                 }
