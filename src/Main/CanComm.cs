@@ -37,12 +37,11 @@ namespace Main
                     {
                         case 1:
                             {
-                                CanPort.PortConfig cfg = new CanPort.PortConfig();
-
                                 Length = br.ReadByte();
 
                                 for (int i = 0; i < Length; i++)
                                 {
+                                    CanPort.PortConfig cfg = new CanPort.PortConfig();
                                     name = DeviceComm.ReadString(br);
 
                                     if (ports.ContainsKey(name))
@@ -71,12 +70,11 @@ namespace Main
                             break;
                         case 3:
                             {
-                                CanPort.PortConfig cfg = new CanPort.PortConfig();
-
                                 Length = br.ReadByte();
 
                                 for (int i = 0; i < Length; i++)
                                 {
+                                    CanPort.PortConfig cfg = new CanPort.PortConfig();
                                     name = DeviceComm.ReadString(br);
                                     uint flags = br.ReadUInt32();
                                     if (ports.ContainsKey(name))

@@ -44,7 +44,7 @@ namespace Main {
                                 NetIface nifd = ports[delName];
                                 ports.Remove(delName);
                                 nifd.Unload();
-                                Properties.MainForm.Instance.DeleteModule(delName, nifd.Form);
+                                Properties.MainForm.Instance.DeleteModule(nifd.ShowName, nifd.Form);
                             }
                             break;
                         case 3: // PortStatus

@@ -210,7 +210,7 @@ namespace Main.Data
 
         public void AddLogHandler(string prefix, LogHandler lh)
         {
-            this.loghandlers.Add(prefix, lh);
+            this.loghandlers[prefix] = lh;
         }
 
         public void SetMainLogHandler(LogHandler lh)
