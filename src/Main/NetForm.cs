@@ -160,9 +160,10 @@ namespace Main
             base.LoadLayout(layout);
         }
 
-        IPTextBox AddRow(string caption)
+        IPTextBox AddRow(string name, string caption)
         {
             IPTextBox box = new IPTextBox();
+            box.Name = name;
             box.ReadOnly = true;
             box.Dock = DockStyle.Fill;
             Label label = new Label();
@@ -179,6 +180,7 @@ namespace Main
         static LedWithLabel Led(string text)
         {
             LedWithLabel led = new LedWithLabel();
+            led.Name = text.ToLower();
             led.AutoSize = true;
             led.OffColor = Color.Black;
             led.OnColor = Color.DarkGreen;
@@ -187,9 +189,10 @@ namespace Main
             return led;
         }
 
-        static CheckBox Check(string text, EventHandler changed)
+        static CheckBox Check(string name, string text, EventHandler changed)
         {
             CheckBox check = new CheckBox();
+            check.Name = name;
             check.AutoSize = true;
             check.Text = text;
             check.UseVisualStyleBackColor = true;
@@ -222,16 +225,17 @@ namespace Main
             infoTable.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
             infoTable.Dock = DockStyle.Fill;
             infoTable.RowCount = 0;
-            ipText = AddRow("IP address:");
-            subnetText = AddRow("Subnet:");
-            gatewayText = AddRow("Gateway:");
-            dnsText = AddRow("DNS:");
-            dhcpText = AddRow("DHCP:");
-            macText = AddRow("MAC:");
-            ssidText = AddRow("SSID:");
-            natText = AddRow("NAT:");
-            dhcpServerText = AddRow("DHCP server:");
+            ipText = AddRow("ipText", "IP address:");
+            subnetText = AddRow("subnetText", "Subnet:");
+            gatewayText = AddRow("gatewayText", "Gateway:");
+            dnsText = AddRow("dnsText", "DNS:");
+            dhcpText = AddRow("dhcpText", "DHCP:");
+            macText = AddRow("macText", "MAC:");
+            ssidText = AddRow("ssidText", "SSID:");
+            natText = AddRow("natText", "NAT:");
+            dhcpServerText = AddRow("dhcpServerText", "DHCP server:");
 
+            wlanGrid.Name = "wlanGrid";
             wlanGrid.AllowUserToAddRows = false;
             wlanGrid.AllowUserToDeleteRows = false;
             wlanGrid.AutoGenerateColumns = false;
@@ -247,14 +251,15 @@ namespace Main
                 wlanGrid.Columns.Add(new DataGridViewTextBoxColumn { DataPropertyName = col[0], HeaderText = col[1] });
             }
 
-            monCheck = Check("Monitor", monCheck_CheckedChanged);
-            virtCheck = Check("Virtual", virtCheck_CheckedChanged);
-            disconnectCheck = Check("Disconnect", disconnectCheck_CheckedChanged);
+            monCheck = Check("monCheck", "Monitor", monCheck_CheckedChanged);
+            virtCheck = Check("virtCheck", "Virtual", virtCheck_CheckedChanged);
+            disconnectCheck = Check("disconnectCheck", "Disconnect", disconnectCheck_CheckedChanged);
             disconnectCheck.Enabled = false;
             checkPanel.AutoSize = true;
             checkPanel.Dock = DockStyle.Fill;
             checkPanel.Controls.AddRange(new Control[] { monCheck, virtCheck, disconnectCheck });
 
+            logControl1.Name = "logControl1";
             logControl1.Dock = DockStyle.Fill;
             logControl1.MinimumSize = new Size(170, 150);
             logControl1.Mode = Main.Controls.Logs.LogDataMode.Simple;
