@@ -290,7 +290,7 @@ namespace Main {
                     }
                     ret += ", Flow control: " + flow;
                     if (Flags.HasFlag(PortFlags.RTSCTS)) {
-                        ret += "CTS: " + status.HasFlag(PortStatus.CTS) + ", RTS: " + status.HasFlag(PortStatus.RTS);
+                        ret += ", CTS: " + status.HasFlag(PortStatus.CTS) + ", RTS: " + status.HasFlag(PortStatus.RTS);
                         if (Flags.HasFlag(PortFlags.CTRL)) {
                             ret += ", DCD: " + status.HasFlag(PortStatus.DCD) + ", DSR: " + status.HasFlag(PortStatus.DSR) + ", DTR: " + status.HasFlag(PortStatus.DTR);
                         }
