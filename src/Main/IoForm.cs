@@ -623,7 +623,15 @@ namespace Main
         }
         if(data[0] == 0x03)
         {
-          SetAnalogInResolution(data[1]);
+          if (userdata == null)
+            SetAnalogInResolution(data[1]);
+          else
+          {
+            Data.IODevice dev = (Data.IODevice)userdata;
+            dev.AIN.Res = data[1];
+            if (dev == currentDev)
+              BeginInvoke(new Action(() => SetAinRes(dev.AIN.Res)));
+          }
         }
       }
     }
@@ -633,8 +641,8 @@ namespace Main
       if ((data.Length >= 2) && (data[0] == 0x01))
       {
         int i = data[1];
-        if (i > currentDev.Flex.Count)
-          i = currentDev.Flex.Count;
+        if (i > onboardIO.Flex.Count)
+          i = onboardIO.Flex.Count;
 
         for (int j = 0; j < i; j++)
           onboardIO.Flex.Value[j] = BitConverter.ToUInt16(data, 2 + j * 2);
@@ -667,7 +675,15 @@ namespace Main
 
         if (data[0] == 0x03)
         {
-          SetAnalogOutResolution(data[1]);
+          if (userdata == null)
+            SetAnalogOutResolution(data[1]);
+          else
+          {
+            Data.IODevice dev = (Data.IODevice)userdata;
+            dev.AOUT.Res = data[1];
+            if (dev == currentDev)
+              BeginInvoke(new Action(() => SetAoutRes(dev.AOUT.Res)));
+          }
         }
       }
     }
