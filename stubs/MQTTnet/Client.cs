@@ -93,11 +93,15 @@ namespace MQTTnet.Client
         {
             return Task.Run(async () =>
             {
-                if (IsConnected)
-                    throw new InvalidOperationException("The client is already connected.");
-                this.options = options;
                 Session s = new Session();
-                session = s;
+                lock (this)
+                {
+                    // One connection at a time: also while a connect is still under way.
+                    if (session != null && !session.Closed)
+                        throw new InvalidOperationException("The client is already connected.");
+                    session = s;
+                }
+                this.options = options;
                 try
                 {
                     s.Tcp = new TcpClient();
@@ -457,7 +461,9 @@ namespace MQTTnet.Client
             }
             foreach (TaskCompletionSource<byte[]> w in waiting)
                 w.TrySetException(new MqttCommunicationException("The connection was closed."));
-            DisconnectedHandler?.Invoke(new MqttClientDisconnectedEventArgs(s.WasConnected));
+            // A connection that a newer one has replaced no longer speaks for the client.
+            if (s == session)
+                DisconnectedHandler?.Invoke(new MqttClientDisconnectedEventArgs(s.WasConnected));
         }
 
         static void Rethrow(Task t)

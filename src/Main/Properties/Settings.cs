@@ -12,6 +12,18 @@ namespace Main.Properties
             get { return defaultInstance; }
         }
 
+        /// <summary>
+        /// Mono writes a value that still is its default as blank, which reads back as empty, so
+        /// every value is set once before it is stored.
+        /// </summary>
+        public override void Save()
+        {
+            if (Utils.IsMono)
+                foreach (SettingsProperty property in Properties)
+                    this[property.Name] = this[property.Name];
+            base.Save();
+        }
+
         [UserScopedSetting]
         [DefaultSettingValue("True")]
         public bool UpgradeRequired

@@ -217,7 +217,7 @@ namespace Main.Modules.Core
 
             arrayTable.AutoGenerateColumns = false;
             ShowStatusLabels(false, false, false);
-            nodeData.ImgMap.LoadImages(DeviceDpi);
+            nodeData.ImgMap.LoadImages(Utils.Dpi(this));
         }
 
         private void Comm_InsightInfoUpdated(bool ena)
