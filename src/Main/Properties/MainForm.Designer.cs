@@ -230,6 +230,7 @@ namespace Main.Properties
             this.flowLayoutPanel2.Controls.Add(this.libTable);
             this.flowLayoutPanel2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.flowLayoutPanel2.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+            this.flowLayoutPanel2.WrapContents = false;
             this.flowLayoutPanel2.Location = new System.Drawing.Point(0, 49);
             this.flowLayoutPanel2.Name = "flowLayoutPanel2";
             this.flowLayoutPanel2.Size = new System.Drawing.Size(213, 401);

@@ -562,6 +562,12 @@ namespace Main.Properties
                     }
                 }
                 libTable.ResumeLayout();
+                // Mono does not size the auto-sized window to the list: it is sized here.
+                if (Utils.IsMono)
+                {
+                    AutoSize = false;
+                    Height += flowLayoutPanel2.PreferredSize.Height - flowLayoutPanel2.Height;
+                }
             }
         }
 
