@@ -30,6 +30,8 @@ namespace InstExec.Tests
 
         public static void Start()
         {
+            // The main window is made first, so that it follows the device from the start.
+            _ = App.Main;
             lock (startLock)
             {
                 if (broker != null)
