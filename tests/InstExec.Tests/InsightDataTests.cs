@@ -16,9 +16,9 @@ namespace InstExec.Tests
     /// </summary>
     public class InsightDataTests
     {
-        const uint Key1 = 0x1234ABCD, Key2 = 0x0BADF00D;
-        const uint COUNTER = 0x04000010, WORKER = 0x22000020, CELL1_THR = 0x22000058, PT = 0x06000034, PROGRAM = 0x22000000;
-        const uint THR_REF = 0x5000;
+        internal const uint Key1 = 0x1234ABCD, Key2 = 0x0BADF00D;
+        internal const uint COUNTER = 0x04000010, WORKER = 0x22000020, CELL1_THR = 0x22000058, PT = 0x06000034, PROGRAM = 0x22000000;
+        internal const uint THR_REF = 0x5000;
 
         static vmapTask[] tasks;
         static sbyte status = -100;
@@ -76,16 +76,16 @@ namespace InstExec.Tests
             w.Write(rec); Name(w, tname, 81); w.Write(0u);
         }
 
-        /// <summary>Writes App.vmp and app.lst into a new temp folder and returns the map's path.</summary>
-        static string WriteMap()
+        /// <summary>Writes App.vmp (of the given application) and app.lst into a new temp folder and returns the map's path.</summary>
+        internal static string WriteMap(string app = "TestApp", ushort version = 102)
         {
             string dir = Path.Combine(Path.GetTempPath(), "insight-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string path = Path.Combine(dir, "App.vmp");
             using (var w = new BinaryWriter(File.Create(path)))
             {
-                w.Write(0x5BD165EAu); w.Write(Key1); w.Write(Key2); Name(w, "TestApp", 21); w.Write((byte)0);
-                w.Write((ushort)102); w.Write(1u);
+                w.Write(0x5BD165EAu); w.Write(Key1); w.Write(Key2); Name(w, app, 21); w.Write((byte)0);
+                w.Write(version); w.Write(1u);
                 w.Write((ushort)0x3A92); Name(w, "App.vpx", 260); w.Write((ushort)1); w.Write(0u); w.Write((ushort)1);
                 Var(w, 1, "counter", 0x81, COUNTER, 2);
                 Var(w, 1, "level", 0x81, 0x02000012, 1);
@@ -103,6 +103,8 @@ namespace InstExec.Tests
                 "       ;*** FUNCTION_BLOCK TON_T ***",
                 "       ;*** var_input",
                 "       ;off=4 key=1 sz=4 ival=0 name=[pt] type=dint ",
+                "       ;*** var_input (access)",
+                "       ;off=c key=5 sz=4 ival=0 name=[src] type=^int ",
                 "       ;*** var_output",
                 "       ;off=8 key=2 sz=1 ival=0 name=[q] type=bool ",
                 "       ;Size=9",
@@ -140,7 +142,7 @@ namespace InstExec.Tests
             return map;
         }
 
-        static byte[] Msg(Action<BinaryWriter> body)
+        internal static byte[] Msg(Action<BinaryWriter> body)
         {
             var ms = new MemoryStream();
             using (var w = new BinaryWriter(ms)) body(w);
@@ -160,14 +162,14 @@ namespace InstExec.Tests
         }
 
         /// <summary>A 0x05/0x13 request with one entry.</summary>
-        static byte[] Request(byte cmd, uint thr_ref, uint var_ref, int start, uint count, uint size) => Msg(w =>
+        internal static byte[] Request(byte cmd, uint thr_ref, uint var_ref, int start, uint count, uint size) => Msg(w =>
         {
             w.Write(cmd); w.Write((byte)0); w.Write((ushort)1);
             w.Write((ushort)1); w.Write((ushort)0); w.Write(thr_ref); w.Write(var_ref); w.Write(start); w.Write(count); w.Write(size);
         });
 
         /// <summary>A 0x06/0x13 reply with one entry.</summary>
-        static byte[] Reply(byte cmd, uint thr_ref, uint var_ref, int start, byte[] data) => Msg(w =>
+        internal static byte[] Reply(byte cmd, uint thr_ref, uint var_ref, int start, byte[] data) => Msg(w =>
         {
             w.Write(cmd); w.Write((byte)0); w.Write((ushort)1); w.Write(Key1); w.Write(Key2);
             w.Write((ushort)1); w.Write((ushort)0); w.Write(thr_ref); w.Write(var_ref); w.Write(start); w.Write((uint)data.Length); w.Write(data);

@@ -1,0 +1,133 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Aga.Controls.Tree;
+using Main.Modules.Core;
+using Main.Properties;
+using Xunit;
+using static InstExec.Tests.InsightDataTests;
+
+namespace InstExec.Tests
+{
+    /// <summary>
+    /// The Insight window as the program joins it: the main window's "Insight!" module, shown, with
+    /// a map built by InsightDataTests.WriteMap and the device's replies fed in over /IE.
+    /// </summary>
+    public class InsightFormTests : IClassFixture<InsightFormTests.Window>
+    {
+        const uint BUF = 0x03000014;
+
+        /// <summary>Shows the window once (the user ticks "Insight!") with the device attached and
+        /// reporting Insight; stops the window's thread poll at the end as the program's exit does.</summary>
+        public class Window : IDisposable
+        {
+            public Window()
+            {
+                InsightForm f = App.Form<InsightForm>();
+                Device.Start();
+                Ui.Run(() => App.Main.ShowForm(f));
+                Assert.True(Ui.WaitFor(() => f.Visible));
+                Device.Publish("/D2C/IE", Msg(w => { w.Write((byte)1); w.Write(1u); w.Write(Key1); w.Write(Key2); }));
+                Assert.True(Ui.WaitFor(() => RowTexts(F<TreeViewAdv>("codeTree").Root).SequenceEqual(new[] { "No valid map found" })));
+            }
+
+            public void Dispose() => Ui.Run(() => App.Form<InsightForm>().Shutdown());
+        }
+
+        static ushort version = 300;
+
+        static InsightForm Form => App.Form<InsightForm>();
+
+        /// <summary>A private member of the window (controls and state).</summary>
+        static T F<T>(string name) =>
+            (T)typeof(InsightForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+
+        static void Click(string item) => Ui.Run(() => F<ToolStripItem>(item).PerformClick());
+
+        static string[] RowTexts(TreeNodeAdv node) => node.Children.Select(c => ((CodeNode)c.Tag).Text).ToArray();
+
+        static TreeNodeAdv Row(string tree, string text) => Ui.Run(() =>
+            All(F<TreeViewAdv>(tree).Root).First(n => ((CodeNode)n.Tag).Text == text));
+
+        static System.Collections.Generic.IEnumerable<TreeNodeAdv> All(TreeNodeAdv node) =>
+            node.Children.SelectMany(c => new[] { c }.Concat(All(c)));
+
+        static void Select(string tree, string text)
+        {
+            TreeNodeAdv row = Row(tree, text);
+            Ui.Run(() => F<TreeViewAdv>(tree).SelectedNode = row);
+        }
+
+        /// <summary>The device reports application "demo" at the version (/status).</summary>
+        static void DeviceApp(ushort ver)
+        {
+            Device.Publish("/status", Msg(w =>
+            {
+                w.Write((byte)0); w.Write("SIM\0".ToCharArray()); w.Write("demo\0".ToCharArray()); w.Write(ver); w.Write(0x00022000u);
+            }));
+            Assert.True(Ui.WaitFor(() => MainForm.Instance.App?.Version == ver));
+        }
+
+        /// <summary>Checks that the window closed and opened the image, and answers with status 1.</summary>
+        static void Opened()
+        {
+            Assert.Equal(new byte[] { 3 }, Device.WaitSent("/IE", p => p[0] == 3 || p[0] == 2));
+            Assert.Equal(Msg(w => { w.Write((byte)2); w.Write(Key1); w.Write(Key2); }), Device.WaitSent("/IE", p => p[0] == 3 || p[0] == 2));
+            Device.Publish("/D2C/IE", Msg(w => { w.Write((byte)4); w.Write((sbyte)1); w.Write(Key1); w.Write(Key2); w.Write(0u); }));
+            Assert.True(Ui.WaitFor(() => F<TreeViewAdv>("codeTree").Enabled));
+        }
+
+        /// <summary>The device runs "demo" at a new version and the IDE sends the map of it (VMAP:).</summary>
+        static string Load()
+        {
+            DeviceApp(++version);
+            string path = WriteMap("demo", version);
+            Device.ClearSent();
+            InsightComm.Instance.SetVmapFile(path);   // what the main window does with the IDE's "VMAP:<path>"
+            Opened();
+            return path;
+        }
+
+        [Fact]
+        public void MapFromIdeDropReloadAndDiskShowsTreeThreadsAndOpensImage()
+        {
+            string path = Load();
+            Ui.Run(() =>
+            {
+                TreeNodeAdv task = F<TreeViewAdv>("codeTree").Root.Children.Single();
+                Assert.Equal("Main (App.vpx)", ((CodeNode)task.Tag).Text);
+                Assert.Equal(new[] { "VAR", "MainProg" }, RowTexts(task));
+                Assert.Equal(new[] { "counter", "level", "buf", "worker", "cells" }, RowTexts(task.Children[0]));
+                Assert.Equal("Map file: App.vmp", F<Label>("prjName").Text);
+                var threads = F<ComboBox>("threadList").Items.Cast<ThreadListState>().ToArray();
+                Assert.Equal(new[] { "Main", "Main: VAR•worker", "Main: VAR•cells[0]•VAR•thr", "Main: VAR•cells[1]•VAR•thr", "Main: MainProg" },
+                    threads.Select(t => t.DisplayText));
+                Assert.False(threads[0].Selectable);
+            });
+
+            // a dropped map of another application shows why it is not used
+            string other = Path.Combine(Path.GetDirectoryName(WriteMap()), "Other.vmp");
+            File.Move(Path.Combine(Path.GetDirectoryName(other), "App.vmp"), other);
+            Ui.Run(() => typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form,
+                new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { other }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) }));
+            Assert.True(Ui.WaitFor(() => F<Label>("prjName").Text == "Map file: Other.vmp" && F<Label>("lblError").Visible &&
+                F<Label>("lblError").Text == "Map mismatch: Wrong application name or version"));
+
+            // Reload goes back to the IDE's map
+            Click("reloadMapToolStripMenuItem");
+            Assert.True(Ui.WaitFor(() => F<Label>("prjName").Text == "Map file: App.vmp" && !F<Label>("lblError").Visible));
+
+            // the map is rebuilt on disk for the next version: a warning until the device runs that version
+            File.Copy(WriteMap("demo", (ushort)(version + 1)), path, true);
+            Assert.True(Ui.WaitFor(() => F<Label>("lblError").Visible && F<Label>("lblError").Text == "Map mismatch: Wrong application name or version"));
+            System.Threading.Thread.Sleep(500);
+            DeviceApp(++version);
+            Device.ClearSent();
+            Device.Publish("/D2C/IE", Msg(w => { w.Write((byte)1); w.Write(1u); w.Write(Key1); w.Write(Key2); }));
+            Opened();
+            Assert.True(Ui.WaitFor(() => !F<Label>("lblError").Visible));
+        }
+    }
+}
