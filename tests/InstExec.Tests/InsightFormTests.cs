@@ -129,5 +129,71 @@ namespace InstExec.Tests
             Opened();
             Assert.True(Ui.WaitFor(() => !F<Label>("lblError").Visible));
         }
+        /// <summary>A 0x07 write order of one scalar.</summary>
+        static byte[] Write(uint var_ref, byte[] data) => Msg(w =>
+        {
+            w.Write((byte)7); w.Write((byte)0); w.Write((ushort)1);
+            w.Write((ushort)1); w.Write((ushort)0); w.Write(0u); w.Write(var_ref); w.Write(0); w.Write(0u); w.Write((uint)data.Length); w.Write(data);
+        });
+
+        [Fact]
+        public void SelectedVariableShowsReadsEditsWritesAndArraysShowInTableAndHex()
+        {
+            Load();
+            Select("codeTree", "counter");
+            Ui.Run(() =>
+            {
+                Assert.Equal("counter", F<Label>("varName").Text);
+                Assert.Equal("INT", F<Label>("varType").Text);
+                Assert.Equal("VAR•counter", F<Label>("varPath").Text.Replace("\u200B", ""));
+                Assert.Equal("⚠ Value has not been read", F<Label>("valueStatus").Text);
+            });
+
+            Device.ClearSent();
+            Click("readToolStripMenuItem");   // Variables → Read (F5)
+            Assert.Equal(Request(5, 0, COUNTER, 0, 0, 2), Device.WaitSent("/IE", p => p[0] == 5));
+            Device.Publish("/D2C/IE", Reply(6, 0, COUNTER, -1, BitConverter.GetBytes((short)-1234)));
+            IntDataUpDown field = Ui.Run(() => F<VarEditControl>("varEditControl").Controls.OfType<IntDataUpDown>().Single());
+            Assert.True(Ui.WaitFor(() => !F<Label>("valueStatus").Visible && field.Visible && field.Text == "-1234"));
+            Assert.Contains("-1234", Ui.Run(() => ((CodeNode)Row("codeTree", "counter").Tag).Value));
+
+            // Edit (F2): the dialog's value is written at once
+            Device.ClearSent();
+            Ui.Run(() =>
+            {
+                Form.BeginInvoke((Action)(() =>
+                {
+                    VarEditDialog dlg = VarEditDialog.Dlg;
+                    dlg.Controls.OfType<VarEditControl>().Single().Controls.OfType<IntDataUpDown>().Single().Text = "77";
+                    dlg.AcceptButton.PerformClick();
+                }));
+                F<ToolStripItem>("editToolStripMenuItem").PerformClick();
+            });
+            Assert.Equal(Write(COUNTER, BitConverter.GetBytes((short)77)), Device.WaitSent("/IE", p => p[0] == 7));
+            Assert.True(Ui.WaitFor(() => field.Text == "77"));
+
+            // typed into the value field, then Write
+            Device.ClearSent();
+            Ui.Run(() => { field.Focus(); field.Text = "-5"; });
+            Ui.Run(() => F<Button>("varWrite").Focus());
+            Ui.Run(() => F<Button>("varWrite").PerformClick());
+            Assert.Equal(Write(COUNTER, BitConverter.GetBytes((short)-5)), Device.WaitSent("/IE", p => p[0] == 7));
+
+            // an array: table and hex view
+            Select("codeTree", "buf");
+            Device.ClearSent();
+            Click("readToolStripMenuItem");
+            Assert.Equal(Request(5, 0, BUF, 0, 4, 1), Device.WaitSent("/IE", p => p[0] == 5));
+            Device.Publish("/D2C/IE", Reply(6, 0, BUF, -1, new byte[] { 1, 2, 3, 0x41 }));
+            Assert.True(Ui.WaitFor(() => F<TabControl>("arrayTabs").Visible));
+            Ui.Run(() =>
+            {
+                var rows = F<DataGridView>("arrayTable").Rows.Cast<DataGridViewRow>().ToArray();
+                Assert.Equal(new[] { "buf[1]", "buf[2]", "buf[3]", "buf[4]" }, rows.Select(r => r.Cells["colName"].Value));
+                Assert.Equal(new[] { "1", "2", "3", "65" }, rows.Select(r => r.Cells["colValDec"].Value));
+                Assert.Equal("A", rows[3].Cells["colValChar"].Value);
+                Assert.Equal(new byte[] { 1, 2, 3, 0x41 }, F<MessageControls.FixedMixedEdit>("hexView").Packet.Data);
+            });
+        }
     }
 }
