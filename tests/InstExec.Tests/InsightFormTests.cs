@@ -195,5 +195,90 @@ namespace InstExec.Tests
                 Assert.Equal(new byte[] { 1, 2, 3, 0x41 }, F<MessageControls.FixedMixedEdit>("hexView").Packet.Data);
             });
         }
+        /// <summary>A 20-byte 0x10 pause/resume order.</summary>
+        static byte[] StartStop(bool start, uint dseg_ref, uint size) => Msg(w =>
+        {
+            w.Write((byte)0x10); w.Write(start); w.Write((ushort)(dseg_ref == 0 ? 0 : 1)); w.Write(dseg_ref); w.Write(0); w.Write(0u); w.Write(size);
+        });
+
+        /// <summary>A thread status (0x13 data): state, EIP, paused bit.</summary>
+        static byte[] ThreadState(int state, uint eip, bool paused) =>
+            Msg(w => { w.Write(state); w.Write(eip); w.Write(paused ? 1u : 0u); w.Write(0u); });
+
+        static void Invoke(object target, string method) =>
+            target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { EventArgs.Empty });
+
+        [Fact]
+        public void ThreadsUpdatePauseResumeAndPausedStackShowsAndReads()
+        {
+            Load();
+            // auto update: the poll asks for every thread's state; off and on again polls at once
+            Device.ClearSent();
+            Assert.Equal(4, BitConverter.ToUInt16(Device.WaitSent("/IE", p => p[0] == 0x13, 7000), 2));
+            Click("autoUpdateThreadsTool");
+            Assert.False(Ui.Run(() => F<ToolStripMenuItem>("autoUpdateToolStripMenuItem").Checked));
+            Device.ClearSent();
+            Click("autoUpdateToolStripMenuItem");
+            Assert.Equal(4, BitConverter.ToUInt16(Device.WaitSent("/IE", p => p[0] == 0x13, 1000), 2));
+            // update all
+            Device.ClearSent();
+            Click("updateThreadsTool");
+            Assert.Equal(4, BitConverter.ToUInt16(Device.WaitSent("/IE", p => p[0] == 0x13), 2));
+
+            // one thread: its state shows; update, pause (then status and stack are asked for) and resume it
+            Device.Publish("/D2C/IE", Reply(0x13, 0, WORKER, 0, ThreadState(3, 0x110, false)));
+            Select("codeTree", "worker");
+            Assert.True(Ui.WaitFor(() => F<Label>("varThread").Text == "Running" && ((CodeNode)Row("codeTree", "worker").Tag).ThreadState.StartsWith("▶ Running")));
+            Device.ClearSent();
+            Click("codeCurrentThreadUpdateTool");
+            Assert.Equal(Request(0x13, 0, WORKER, 0, 0, 4), Device.WaitSent("/IE", p => p[0] == 0x13));
+            Click("codeCurrentThreadStopTool");
+            Assert.Equal(StartStop(false, WORKER, 4), Device.WaitSent("/IE", p => p[0] == 0x10));
+            Device.Publish("/D2C/IE", Msg(w => { w.Write((byte)0x10); w.Write((byte)2); w.Write((ushort)1); w.Write(WORKER); w.Write(0); w.Write(1); w.Write(8); }));
+            Assert.Equal(Request(0x13, 0, WORKER, 0, 0, 4), Device.WaitSent("/IE", p => p[0] == 0x13));
+            Assert.Equal(0x12, Device.WaitSent("/IE", p => p[0] == 0x12)[0]);
+            Assert.True(Ui.WaitFor(() => F<Label>("varThread").Text == "Paused"));
+            Click("codeCurrentThreadResumeTool");
+            Assert.Equal(StartStop(true, WORKER, 4), Device.WaitSent("/IE", p => p[0] == 0x10));
+
+            // pause all; the program reports paused inside tmr; its stack is asked for when it is chosen
+            Device.ClearSent();
+            Click("stopAllThreadsTool");
+            Assert.Equal(StartStop(false, 0, 0), Device.WaitSent("/IE", p => p[0] == 0x10));
+            Device.Publish("/D2C/IE", Reply(0x13, 0, PROGRAM, 0, ThreadState(8, 0x110, true)));
+            ComboBox threads = Ui.Run(() => F<ComboBox>("threadList"));
+            ThreadListState prog = Ui.Run(() => threads.Items.Cast<ThreadListState>().Single(t => t.ThreadText == "MainProg"));
+            Assert.True(Ui.WaitFor(() => ((ThreadData)prog.Node.Data).Stopped));
+            Ui.Run(() => { threads.SelectedItem = prog; Invoke(threads, "OnSelectionChangeCommitted"); });
+            Assert.Equal(Msg(w => { w.Write((byte)0x12); w.Write((byte)0); w.Write((ushort)1); w.Write(PROGRAM); w.Write(0); w.Write(0u); w.Write(0u); }),
+                Device.WaitSent("/IE", p => p[0] == 0x12));
+            Device.Publish("/D2C/IE", Msg(w =>
+            {
+                w.Write((byte)0x12); w.Write((byte)0); w.Write((ushort)1); w.Write(PROGRAM); w.Write(0); w.Write(THR_REF);
+                w.Write((ushort)2); w.Write(0x30u); w.Write(0x110u); w.Write(0u); w.Write(0x210u);
+            }));
+            Assert.True(Ui.WaitFor(() => F<TreeViewAdv>("threadTree").Visible));
+            Ui.Run(() =>
+            {
+                TreeNodeAdv[] frames = F<TreeViewAdv>("threadTree").Root.Children.ToArray();
+                Assert.Equal(new[] { "tmr", "MainProg" }, frames.Select(f => ((CodeNode)f.Tag).Text));
+                Assert.Equal(new[] { "#0", "#1" }, frames.Select(f => ((CodeNode)f.Tag).LevelStr));
+                Assert.True(frames[0].IsExpanded);
+            });
+
+            // a variable of the paused frame is read with the thread's reference
+            Select("threadTree", "pt");
+            Device.ClearSent();
+            Click("readToolStripMenuItem");
+            Assert.Equal(Request(5, THR_REF, PT, 0, 0, 4), Device.WaitSent("/IE", p => p[0] == 5));
+            Device.Publish("/D2C/IE", Reply(6, THR_REF, PT, -1, BitConverter.GetBytes(2500)));
+            Assert.True(Ui.WaitFor(() => ((CodeNode)Row("threadTree", "pt").Tag).Value?.Contains("2500") == true));
+
+            // resume the shown thread, then all
+            Click("threadResumeTool");
+            Assert.Equal(StartStop(true, PROGRAM, 0), Device.WaitSent("/IE", p => p[0] == 0x10));
+            Click("startAllThreadsTool");
+            Assert.Equal(StartStop(true, 0, 0), Device.WaitSent("/IE", p => p[0] == 0x10));
+        }
     }
 }

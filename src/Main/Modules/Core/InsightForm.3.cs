@@ -481,18 +481,21 @@ namespace Main.Modules.Core
 			if (!DeviceComm.Instance.DeviceConnected || this.tasks == null || (this.Visible == false))
 				return;
 
-			ieData.StartThreadTransaction();
-
-			foreach (vmapTask tv in tasks)
+			lock (ieData)	// the auto update thread and the UI build one shared request
 			{
-				foreach (nodeData nd in tv.Threads.Values)
-				{
-					ReadThread(nd);
-				}
-			}
+				ieData.StartThreadTransaction();
 
-			// send all thread requests together
-			ieData.PerformThreadTransaction();
+				foreach (vmapTask tv in tasks)
+				{
+					foreach (nodeData nd in tv.Threads.Values)
+					{
+						ReadThread(nd);
+					}
+				}
+
+				// send all thread requests together
+				ieData.PerformThreadTransaction();
+			}
 		}
 
 		private void ShowAccessRef(nodeData nd)
