@@ -280,5 +280,77 @@ namespace InstExec.Tests
             Click("startAllThreadsTool");
             Assert.Equal(StartStop(true, 0, 0), Device.WaitSent("/IE", p => p[0] == 0x10));
         }
+        static TreeNodeAdv Selected(string tree) => Ui.Run(() => F<TreeViewAdv>(tree).SelectedNode);
+
+        [Fact]
+        public void BreakpointsFindFollowReferenceGlobalOfStackVariableAndBack()
+        {
+            Load();
+            // breakpoints: the tool and the menu send the order and keep each other's check; the device's status sets it
+            Device.ClearSent();
+            Click("enableBreakpointsTool");
+            Assert.Equal(new byte[] { 0x20, 1 }, Device.WaitSent("/IE", p => p[0] == 0x20));
+            Assert.True(Ui.Run(() => F<ToolStripMenuItem>("enableBreakpointsToolStripMenuItem").Checked));
+            Click("enableBreakpointsToolStripMenuItem");
+            Assert.Equal(new byte[] { 0x20, 0 }, Device.WaitSent("/IE", p => p[0] == 0x20));
+            Assert.False(Ui.Run(() => F<ToolStripButton>("enableBreakpointsTool").Checked));
+            Device.Publish("/D2C/IE", Msg(w => { w.Write((byte)4); w.Write((sbyte)1); w.Write(Key1); w.Write(Key2); w.Write(1u); }));
+            Assert.True(Ui.WaitFor(() => F<ToolStripButton>("enableBreakpointsTool").Checked));
+
+            // find (Ctrl+F) by part of the name, Enter on the result goes to it
+            Click("findVarToolStripMenuItem");
+            ListBox results = Ui.Run(() => F<ListBox>("searchResult"));
+            Ui.Run(() =>
+            {
+                Assert.False(F<SplitContainer>("splitMainSearch").Panel2Collapsed);
+                F<TextBox>("searchText").Text = "COUNT";
+                F<Button>("searchButton").PerformClick();
+                Assert.Equal("counter", ((nodeData)results.Items.Cast<object>().Single()).Name);
+                results.SelectedIndex = 0;
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(results, new object[] { new KeyEventArgs(Keys.Enter) });
+            });
+            Assert.True(Ui.WaitFor(() => F<Label>("varName").Text == "counter"));
+            Assert.Same(Row("codeTree", "counter"), Selected("codeTree"));
+
+            // the program paused inside tmr, its stack shown
+            Device.Publish("/D2C/IE", Reply(0x13, 0, PROGRAM, 0, ThreadState(8, 0x110, true)));
+            ComboBox threads = Ui.Run(() => F<ComboBox>("threadList"));
+            ThreadListState prog = Ui.Run(() => threads.Items.Cast<ThreadListState>().Single(t => t.ThreadText == "MainProg"));
+            Assert.True(Ui.WaitFor(() => ((ThreadData)prog.Node.Data).Stopped));
+            Device.ClearSent();
+            Ui.Run(() => { threads.SelectedItem = prog; Invoke(threads, "OnSelectionChangeCommitted"); });
+            Assert.NotNull(Device.WaitSent("/IE", p => p[0] == 0x12));
+            Device.Publish("/D2C/IE", Msg(w =>
+            {
+                w.Write((byte)0x12); w.Write((byte)0); w.Write((ushort)1); w.Write(PROGRAM); w.Write(0); w.Write(THR_REF);
+                w.Write((ushort)2); w.Write(0x30u); w.Write(0x110u); w.Write(0u); w.Write(0x210u);
+            }));
+            Assert.True(Ui.WaitFor(() => F<TreeViewAdv>("threadTree").Visible));
+
+            // the global of a stack variable
+            Select("threadTree", "pt");
+            Click("threadFindGlobalVarTool");
+            nodeData pt = ((CodeNode)Selected("codeTree").Tag).Node;
+            Assert.True(pt.Ref == PT && !pt.DynamicNode);
+
+            // follow the reference of an ACCESS input: the device gives the address of counter
+            Select("threadTree", "src");
+            Device.ClearSent();
+            Click("readToolStripMenuItem");
+            byte[] read = Device.WaitSent("/IE", p => p[0] == 5);
+            Device.Publish("/D2C/IE", Msg(w =>
+            {
+                w.Write((byte)6); w.Write((byte)0); w.Write((ushort)1); w.Write(Key1); w.Write(Key2);
+                w.Write((ushort)1); w.Write((ushort)1); w.Write(THR_REF); w.Write(BitConverter.ToUInt32(read, 12)); w.Write(-1); w.Write(4u); w.Write(0x10u);
+            }));
+            Assert.True(Ui.WaitFor(() => F<Button>("btnGlobalValue").Visible));
+            Assert.Equal(" => VAR•counter", Ui.Run(() => ((CodeNode)Row("threadTree", "src").Tag).NodeRef));
+            Ui.Run(() => F<Button>("btnGlobalValue").PerformClick());
+            Assert.Same(Row("codeTree", "counter"), Selected("codeTree"));
+
+            // back to the node shown before
+            Click("backButtonTool");
+            Assert.Same(pt, ((CodeNode)Selected("codeTree").Tag).Node);
+        }
     }
 }
