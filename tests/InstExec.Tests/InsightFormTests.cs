@@ -48,15 +48,15 @@ namespace InstExec.Tests
 
         static string[] RowTexts(TreeNodeAdv node) => node.Children.Select(c => ((CodeNode)c.Tag).Text).ToArray();
 
-        static TreeNodeAdv Row(string tree, string text) => Ui.Run(() =>
-            All(F<TreeViewAdv>(tree).Root).First(n => ((CodeNode)n.Tag).Text == text));
+        static TreeNodeAdv Row(string tree, string text, string type = null) => Ui.Run(() =>
+            All(F<TreeViewAdv>(tree).Root).First(n => ((CodeNode)n.Tag).Text == text && (type == null || ((CodeNode)n.Tag).DataType == type)));
 
         static System.Collections.Generic.IEnumerable<TreeNodeAdv> All(TreeNodeAdv node) =>
             node.Children.SelectMany(c => new[] { c }.Concat(All(c)));
 
-        static void Select(string tree, string text)
+        static void Select(string tree, string text, string type = null)
         {
-            TreeNodeAdv row = Row(tree, text);
+            TreeNodeAdv row = Row(tree, text, type);
             Ui.Run(() => F<TreeViewAdv>(tree).SelectedNode = row);
         }
 
@@ -80,10 +80,12 @@ namespace InstExec.Tests
         }
 
         /// <summary>The device runs "demo" at a new version and the IDE sends the map of it (VMAP:).</summary>
-        static string Load()
+        static string Load(bool list = true)
         {
             DeviceApp(++version);
             string path = WriteMap("demo", version);
+            if (!list)
+                File.Delete(Path.Combine(Path.GetDirectoryName(path), "app.lst"));
             Device.ClearSent();
             InsightComm.Instance.SetVmapFile(path);   // what the main window does with the IDE's "VMAP:<path>"
             Opened();
@@ -351,6 +353,49 @@ namespace InstExec.Tests
             // back to the node shown before
             Click("backButtonTool");
             Assert.Same(pt, ((CodeNode)Selected("codeTree").Tag).Node);
+        }
+        [Fact]
+        public void ValueFieldKeepsEachVariablesOwnValue()
+        {
+            Load();
+            Select("codeTree", "level");
+            IntDataUpDown field = Ui.Run(() => F<VarEditControl>("varEditControl").Controls.OfType<IntDataUpDown>().Single());
+            Ui.Run(() => field.Text = "5");
+            Select("codeTree", "counter");
+            Ui.Run(() => field.Focus());
+            Ui.Run(() => F<Button>("varWrite").Focus());
+            Ui.Run(() =>
+            {
+                // the typed value went to level; counter, never read, shows 0 and stays unread
+                Assert.Equal("0", field.Text);
+                Assert.False(((CodeNode)Row("codeTree", "counter").Tag).Node.Data.Valid);
+                Assert.Equal("5", ((CodeNode)Row("codeTree", "level").Tag).Value.Trim().Split(' ')[0]);
+            });
+        }
+
+        [Fact]
+        public void MapsThatCannotBeUsedShowWhyAndProgramWithoutListShows()
+        {
+            // without the .lst the program has no name: it still shows
+            Load(list: false);
+            Select("codeTree", null, "PROGRAM");
+            Ui.Run(() =>
+            {
+                Assert.Equal("PROGRAM", F<Label>("varType").Text);
+                Assert.False(F<Label>("varPath").Visible);
+            });
+
+            string dir = Path.GetDirectoryName(WriteMap());
+            InsightComm.Instance.SetVmapFile(Path.Combine(dir, "Missing.vmp"));
+            Assert.True(Ui.WaitFor(() => F<Label>("lblError").Text == "No map file found. Please build project with debug enabled."));
+            File.WriteAllBytes(Path.Combine(dir, "Bad.vmp"), new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 });
+            InsightComm.Instance.SetVmapFile(Path.Combine(dir, "Bad.vmp"));
+            Assert.True(Ui.WaitFor(() => F<Label>("lblError").Text == "Failed to parse map file"));
+
+            // an application without Insight
+            Device.Publish("/D2C/IE", new byte[] { 1, 0, 0, 0, 0 });
+            Assert.True(Ui.WaitFor(() => RowTexts(F<TreeViewAdv>("codeTree").Root).SequenceEqual(new[] { "Device application does not use Insight" })));
+            Device.Publish("/D2C/IE", Msg(w => { w.Write((byte)1); w.Write(1u); w.Write(Key1); w.Write(Key2); }));
         }
     }
 }

@@ -341,7 +341,9 @@ namespace Main.Modules.Core
             if (UserEdit)
                 ParseEditText();
 
+            ChangingText = true;    // the shown value is no user edit
             Text = iData.GetString(hexadecimal);
+            ChangingText = false;
         }
 
         public override void DownButton()

@@ -49,15 +49,15 @@ namespace Main.Modules.Core
             get { return data; }
             set
             {
+                Commit();   // a pending edit belongs to the holder shown so far
                 loading = true;
                 data = value;
                 intEdit.Visible = boolEdit.Visible = textEdit.Visible = false;
-                intEdit.Data = null;
                 Control editor = null;
                 if (value is IntegerData id)
                 {
                     intEdit.Data = id;
-                    intEdit.Text = id.GetString(intAsHex);
+                    intEdit.HexFormat = intEdit.HexFormat;  // shows the holder's value even when it equals the last one
                     editor = intEdit;
                 }
                 else if (value is BoolData bd)
