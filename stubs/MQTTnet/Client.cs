@@ -168,7 +168,7 @@ namespace MQTTnet.Client
             }
             else
             {
-                await Request(PUBLISH, 2, body, message.Payload);
+                await Request(PUBLISH, 2, body, message.Payload).ConfigureAwait(false);
             }
             return new MqttClientPublishResult();
         }
@@ -220,13 +220,13 @@ namespace MQTTnet.Client
                 header.Write(payload, 0, payload.Length);
             Send(s, type, flags, header.ToArray());
 
-            if (await Task.WhenAny(ack.Task, Task.Delay(options.CommunicationTimeout)) != ack.Task)
+            if (await Task.WhenAny(ack.Task, Task.Delay(options.CommunicationTimeout)).ConfigureAwait(false) != ack.Task)
             {
                 lock (s.Pending)
                     s.Pending.Remove(id);
                 throw new MqttCommunicationTimedOutException();
             }
-            return await ack.Task;
+            return await ack.Task.ConfigureAwait(false);
         }
 
         void Send(Session s, byte type, byte flags, byte[] body)

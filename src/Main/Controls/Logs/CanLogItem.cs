@@ -33,7 +33,7 @@ namespace Main.Controls.Logs
                 id_string = string.Format("{0:X8}", m_id);
             else
                 id_string = string.Format("{0:X3}", m_id);
-            data_string = string.Format("Len {0}:  ", data_len) + BitConverter.ToString(le.RawData, 8, data_len);
+            data_string = string.Format("Len {0}:  ", data_len) + (data_len > 0 ? BitConverter.ToString(le.RawData, 8, data_len) : "");
 
             toString = string.Format("{0}: {4} {1} {2}, {3}", le.Time.ToLongTimeString(), s, id_string, data_string, dir);
 
@@ -58,7 +58,7 @@ namespace Main.Controls.Logs
         public override void CopyHex()
         {
             DataObject dob = new DataObject();
-            string stext = BitConverter.ToString(log.RawData, 8, data_len);
+            string stext = data_len > 0 ? BitConverter.ToString(log.RawData, 8, data_len) : "";
             dob.SetData(typeof(string), stext);
             Clipboard.SetDataObject(dob, true);
         }

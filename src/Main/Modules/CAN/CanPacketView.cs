@@ -85,7 +85,7 @@ namespace Main.Modules.CAN
             instance.lengthLabel.Text = len.ToString();
             // Data starts at offset 8, skipping bytes 5 to 7; RawData must hold 8 + len bytes or
             // BitConverter throws.
-            instance.dataText.Text = BitConverter.ToString(le.RawData, 8, len);
+            instance.dataText.Text = len > 0 ? BitConverter.ToString(le.RawData, 8, len) : "";
             instance.timeText.Text = le.Time.ToString();
             instance.dirLabel.Text = dir;
 
