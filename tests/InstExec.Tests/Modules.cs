@@ -6,7 +6,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Main.Controls.Containers;
-using Main.Properties;
 using WrapMiscDLL;
 
 namespace InstExec.Tests
@@ -18,19 +17,11 @@ namespace InstExec.Tests
     static class Modules
     {
         /// <summary>The main window (which creates the comm classes) and the device link.</summary>
-        public static void Start()
-        {
-            lock (typeof(Modules))
-            {
-                if (MainForm.Instance == null)
-                    Ui.Run(() => new MainForm());
-            }
-            Device.Start();
-        }
+        public static void Start() => _ = App.Main;
 
         /// <summary>The module list entry shown under this name, or null.</summary>
         public static ModuleItem Entry(string name) => Ui.Run(() =>
-            MainForm.Instance.Controls.Find("libTable", true).Single().Controls.OfType<ModuleItem>()
+            App.Field<TableLayoutPanel>("libTable").Controls.OfType<ModuleItem>()
                 .FirstOrDefault(m => m.Controls.OfType<CheckBox>().Single().Text == name));
 
         /// <summary>Waits for the entry, ticks it and returns the window it shows.</summary>
