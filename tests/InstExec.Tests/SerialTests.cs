@@ -1,4 +1,4 @@
-using System.Linq;
+using System.Windows.Forms;
 using Main;
 using Main.Modules.Serial;
 using Xunit;
@@ -42,13 +42,17 @@ namespace InstExec.Tests
 
             Check(f, "virtualCheck");
             Assert.NotNull(Device.WaitSent(Port, p => Is(p, 1, 0x1F)));
-            Ui.Run(() => { Find<System.Windows.Forms.Control>(f, "dataBox").Text = "41 42"; Find<System.Windows.Forms.Button>(f, "sendButton").PerformClick(); });
+            Ui.Run(() =>
+            {
+                Find<Control>(f, "dataBox").Text = "41 42";
+                Find<Button>(f, "sendButton").PerformClick();
+            });
             Assert.Equal(new byte[] { 4, 2, 0, 0x41, 0x42 }, Device.WaitSent(Port, p => p[0] == 4));
             Check(f, "virtTx");
             Assert.NotNull(Device.WaitSent(Port, p => Is(p, 1, 0x3F)));
             Check(f, "virtCtrl");
             Assert.NotNull(Device.WaitSent(Port, p => Is(p, 1, 0x7F)));
-            Assert.True(Ui.WaitFor(() => Find<System.Windows.Forms.CheckBox>(f, "cts").Enabled));
+            Assert.True(Ui.WaitFor(() => Find<CheckBox>(f, "cts").Enabled));
             Check(f, "cts");
             Assert.NotNull(Device.WaitSent(Port, p => Is(p, 2, 0x1B)));         // device status + CTS
 
