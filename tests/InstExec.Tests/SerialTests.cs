@@ -60,6 +60,7 @@ namespace InstExec.Tests
 
             Device.Publish("/D2C/VCOM", Msg((byte)2, "COM-7"));
             Assert.True(Ui.WaitFor(() => Entry(Name) == null));
+            Assert.False(Ui.Run(() => f.Visible));                               // its window goes too
             Device.Publish("/D2C/VCOM", Create);                                 // listed again
             Assert.True(Ui.WaitFor(() => Entry(Name) != null));
         }

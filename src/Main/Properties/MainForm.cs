@@ -620,8 +620,10 @@ namespace Main.Properties
             }
             if (deleted)
             {
+                // Hidden, not closed: a close would count as the user's and wait for the entry
+                // that is gone.
                 if (form.Visible)
-                    this.Invoke(new Action(form.Close));
+                    this.Invoke(new Action(form.Hide));
                 UpdateModules();
             }
         }
