@@ -6,6 +6,7 @@
  */
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Main;
@@ -145,7 +146,7 @@ namespace GSMLib
                     if ((first & 0x40) != 0 && ud.Length > 0)
                     {
                         header = Math.Min(ud[0] + 1, ud.Length);
-                        sb.AppendLine("User data header: " + BitConverter.ToString(ud, 1, header - 1));
+                        sb.AppendLine("User data header: " + BitConverter.ToString(ud.Skip(1).Take(header - 1).ToArray()));
                     }
 
                     if (alphabet == 0)
@@ -159,7 +160,7 @@ namespace GSMLib
                     }
                     else
                     {
-                        text = BitConverter.ToString(ud, header);
+                        text = BitConverter.ToString(ud.Skip(header).ToArray());
                     }
                 }
                 catch (EndOfStreamException)
