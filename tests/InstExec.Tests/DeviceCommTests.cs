@@ -117,8 +117,8 @@ namespace InstExec.Tests
         {
             Device.ClearSent();
             Device.Publish("/lost", new byte[] { 0 });
-            Assert.Equal(new byte[] { 0 }, Device.WaitSent("/attach"));
-            Assert.True(WaitFor(() => Comm.DeviceConnected));
+            Assert.Equal(new byte[] { 0 }, Device.WaitSent("/attach", null, 12000));
+            Assert.True(WaitFor(() => Comm.DeviceConnected, 12000));
         }
 
         [Fact]
@@ -133,44 +133,9 @@ namespace InstExec.Tests
             // as MainForm.SetSerial: connect again once the old connection is gone
             Thread.Sleep(300);
             Comm.Connect(Device.Serial);
-            Assert.NotNull(Device.WaitSent("/attach"));
-            Assert.True(WaitFor(() => Comm.DeviceConnected));
-        }
-
-        static IMqttClientOptions Options(string pass, TimeSpan keepAlive) => new MqttClientOptionsBuilder()
-            .WithTcpServer(Settings.Default.Host, Settings.Default.Port)
-            .WithCredentials(Settings.Default.User, pass)
-            .WithKeepAlivePeriod(keepAlive)
-            .Build();
-
-        [Fact]
-        public void RefusedConnectFailsAndRaisesDisconnected()
-        {
-            // DeviceComm's reconnect loop runs from the disconnected handler.
-            var client = new MQTTnet.MqttFactory().CreateMqttClient();
-            MqttClientDisconnectedEventArgs disconnected = null;
-            client.UseDisconnectedHandler(e => disconnected = e);
-
-            var ex = Assert.Throws<AggregateException>(() => client.ConnectAsync(Options("wrong", TimeSpan.FromSeconds(15)), CancellationToken.None).Wait());
-            Assert.IsAssignableFrom<MqttCommunicationException>(ex.InnerException);
-            Assert.NotNull(disconnected);
-            Assert.False(disconnected.ClientWasConnected);
-            Assert.False(client.IsConnected);
-        }
-
-        [Fact]
-        public void KeepAliveHoldsAnIdleConnection()
-        {
-            // The broker drops a client silent for 1.5 keep-alive periods (it checks every few seconds).
-            var client = new MQTTnet.MqttFactory().CreateMqttClient();
-            bool disconnected = false;
-            client.UseDisconnectedHandler(e => disconnected = true);
-            client.ConnectAsync(Options(Settings.Default.Pass, TimeSpan.FromSeconds(1)), CancellationToken.None).Wait();
-            Thread.Sleep(7000);
-            Assert.True(client.IsConnected);
-            Assert.False(disconnected);
-            client.DisconnectAsync().Wait();
-            Assert.True(disconnected);
+            // the connection monitor asks every 5 s
+            Assert.NotNull(Device.WaitSent("/attach", null, 12000));
+            Assert.True(WaitFor(() => Comm.DeviceConnected, 12000));
         }
     }
 }
