@@ -599,6 +599,12 @@ namespace Main
             bool bval;
             decimal dec;
 
+            // Both update the mode and show the device's values where not virtual, so the saved
+            // values are restored after them.
+            logControl1.LoadLayout(layout);
+
+            base.LoadLayout(layout);
+
             if (layout.GetBool("log.collapsed", out bval))
                 logCollapse.Collapsed = bval;
 
@@ -618,10 +624,6 @@ namespace Main
 
             if (layout.config.ContainsKey("temperature") && Decimal.TryParse(layout.config["temperature"], NumberStyles.Any, CultureInfo.InvariantCulture.NumberFormat, out dec))
                 boardTemperature.Value = dec;
-
-            logControl1.LoadLayout(layout);
-
-            base.LoadLayout(layout);
         }
 
         private void logCollapse_FlexibleChanged(object sender, EventArgs e)

@@ -1237,7 +1237,7 @@ namespace Main
     {
       if(InvokeRequired)
       {
-        BeginInvoke(new SetDeviceHandler(SetDevices), devices);
+        BeginInvoke(new SetDeviceHandler(SetDevices), new object[] { devices });
         return;
       }
 
