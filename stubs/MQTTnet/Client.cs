@@ -156,7 +156,7 @@ namespace MQTTnet.Client
             MemoryStream filters = new MemoryStream();
             WriteString(filters, filter.Topic);
             filters.WriteByte((byte)filter.QualityOfServiceLevel);
-            byte[] suback = await Request(SUBSCRIBE, 2, new MemoryStream(), filters.ToArray());
+            byte[] suback = await Request(SUBSCRIBE, 2, new MemoryStream(), filters.ToArray()).ConfigureAwait(false);
             if (suback.Length < 1 || suback[0] == 0x80)
                 throw new MqttCommunicationException("Subscribing to " + filter.Topic + " failed.");
         }
@@ -172,7 +172,7 @@ namespace MQTTnet.Client
             }
             else
             {
-                await Request(PUBLISH, 2, body, message.Payload);
+                await Request(PUBLISH, 2, body, message.Payload).ConfigureAwait(false);
             }
             return new MqttClientPublishResult();
         }
@@ -204,7 +204,8 @@ namespace MQTTnet.Client
         }
 
         // Sends a packet that carries a packet id after the variable header written so far and
-        // waits for the acknowledgement with the same id.
+        // waits for the acknowledgement with the same id. No await resumes on the caller's
+        // context: the program waits for publishes on its UI thread (DeviceComm.SendData).
         async Task<byte[]> Request(byte type, byte flags, MemoryStream header, byte[] payload = null)
         {
             Session s = Current();
@@ -224,13 +225,13 @@ namespace MQTTnet.Client
                 header.Write(payload, 0, payload.Length);
             Send(s, type, flags, header.ToArray());
 
-            if (await Task.WhenAny(ack.Task, Task.Delay(options.CommunicationTimeout)) != ack.Task)
+            if (await Task.WhenAny(ack.Task, Task.Delay(options.CommunicationTimeout)).ConfigureAwait(false) != ack.Task)
             {
                 lock (s.Pending)
                     s.Pending.Remove(id);
                 throw new MqttCommunicationTimedOutException();
             }
-            return await ack.Task;
+            return await ack.Task.ConfigureAwait(false);
         }
 
         void Send(Session s, byte type, byte flags, byte[] body)

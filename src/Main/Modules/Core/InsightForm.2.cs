@@ -1040,7 +1040,7 @@ namespace Main.Modules.Core
         private void hexView_Validated(object sender, EventArgs e)
         {
             Console.WriteLine("validated");
-            if (currentNode.Data as ArrayData != null)
+            if (currentNode != null && currentNode.Data as ArrayData != null)
             {
                 ((ArrayData)currentNode.Data).SetLocalData(hexView.Packet.Data, 0);
             }
