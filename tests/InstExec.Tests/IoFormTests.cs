@@ -70,14 +70,14 @@ namespace InstExec.Tests
             // The config inside /info: [1][count]{name, len, payload}.
             var cfg = Config(2, 1, 6, 5, 2, 3, 2);
             Device.Publish("/info", new byte[] { 1, 1, (byte)'I', (byte)'O', 0, (byte)cfg.Length }.Concat(cfg).ToArray());
-            Assert.True(Ui.WaitFor(() => form.FormEnabled && Get<DIPanel>("inputPanel").CountUsed == 6));
+            Assert.True(Ui.WaitFor(() => form.FormEnabled && Get<AOPanel>("aOutputPanel").CountUsed == 1));
             Ui.Run(() =>
             {
+                Assert.Equal(6, Get<DIPanel>("inputPanel").CountUsed);
                 Assert.Equal(5, Get<DOPanel>("outputPanel").CountUsed);
                 Assert.Equal(2, Get<IOPanel>("swPanel").CountUsed);
                 Assert.Equal(3, Get<LEDPanel>("ledPanel").CountUsed);
                 Assert.Equal(2, Get<AIPanel>("aInputPanel").CountUsed);
-                Assert.Equal(1, Get<AOPanel>("aOutputPanel").CountUsed);
                 Assert.Equal(2, Get<AIPanel>("flexPanel").CountUsed);
                 Assert.Equal("Analog Input (12 bit resolution)", Get<AIPanel>("aInputPanel").Text);
             });
@@ -129,6 +129,11 @@ namespace InstExec.Tests
 
             Virtual("outputPanel", true);
             Assert.NotNull(Device.WaitSent("/IO/DOUT", p => Mode(p, 1)));
+
+            // Background monitoring keeps the monitor on when the window is hidden.
+            Ui.Run(() => { Get<CheckBox>("keepMonitorCheck").Checked = true; form.Hide(); });
+            Assert.NotNull(Device.WaitSent("/IO", p => Mode(p, 1)));
+            Ui.Run(() => Get<CheckBox>("keepMonitorCheck").Checked = false);
         }
 
         [Fact]
@@ -170,8 +175,10 @@ namespace InstExec.Tests
             return b.ToArray();
         }
 
+        /// <summary>Modules are picked in the shown window (rows made visible then get their windows).</summary>
         void ShowModules()
         {
+            Ui.Run(() => form.Show());
             OnboardConfig();
             Device.Publish("/D2C/IOEXT", ExtList((0, 3, 2, 1, 8, 4), (-1, 5, 0, 0, 16, 16)));
             Assert.True(Ui.WaitFor(() => Get<ListBox>("deviceList").Items.Count == 3));
