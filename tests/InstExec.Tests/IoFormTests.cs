@@ -210,6 +210,27 @@ namespace InstExec.Tests
         }
 
         [Fact]
+        public void ModuleAndItsChannelsAreNamedFromTheNetConfig()
+        {
+            ShowModules();
+            try
+            {
+                Device.Publish("/D2C/IO/NAMES", Encoding.ASCII.GetBytes(
+                    "TASK Main (image:=\"Task_Main\", class:=1)\n" +
+                    "  Pump_Run <= %I1.64; // BOOL | Pump running\n" +
+                    "END_TASK\n" +
+                    "NET 0\n  MODE 0\n  DEVICE Pump module\n    ADDR 3\n    DIN 8 0 0\n  END_DEVICE\nEND_NET\n"));
+                Assert.True(Ui.WaitFor(() => Get<ListBox>("deviceList").Items[1].ToString() == "Pump module"));
+                Ui.Run(() => Get<ListBox>("deviceList").SelectedIndex = 1);
+                Assert.Equal("Pump_Run", Ui.Run(() => Rows<DigControl>(Get<DIPanel>("inputPanel"))[0].Text));
+            }
+            finally
+            {
+                Device.Publish("/D2C/IO/NAMES", new byte[] { 0 });
+            }
+        }
+
+        [Fact]
         public void OnboardFlexAndModuleResolutionGoToTheirOwnDevice()
         {
             ShowModules();
