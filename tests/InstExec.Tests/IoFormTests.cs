@@ -39,9 +39,9 @@ namespace InstExec.Tests
 
         void Virtual(string panel, bool on) => Ui.Run(() => ((CheckBox)Get<IOPanel>(panel).Controls.Find("instEna", true)[0]).Checked = on);
 
-        /// <summary>/IO config 0x03: counts in wire order, then resolutions and the ignition input.</summary>
-        static byte[] Config(byte ain, byte aout, byte din, byte dout, byte dip, byte led, byte flex, byte ign = 0xFF) =>
-            new byte[] { 3, 1, 0, 0, 0, ain, aout, din, dout, dip, led, flex, 12, 10, ign };
+        /// <summary>/IO config 0x03: counts in wire order, resolutions, then the ignition input if any.</summary>
+        static byte[] Config(byte ain, byte aout, byte din, byte dout, byte dip, byte led, byte flex, byte? ign = null) =>
+            new byte[] { 3, 1, 0, 0, 0, ain, aout, din, dout, dip, led, flex, 12, 10 }.Concat(ign.HasValue ? new[] { ign.Value } : new byte[0]).ToArray();
 
         static byte[] Bits(ushort v) => new byte[] { 1, (byte)v, (byte)(v >> 8) };
 
@@ -53,7 +53,7 @@ namespace InstExec.Tests
         static bool led;
 
         /// <summary>Onboard config and cleared inputs; waits until an LED state sent last is shown.</summary>
-        void OnboardConfig(byte ign = 0xFF)
+        void OnboardConfig(byte? ign = null)
         {
             Device.Publish("/D2C/IO", Config(2, 2, 6, 5, 2, 3, 2, ign));
             Device.Publish("/D2C/IO/DIN", Bits(0));
