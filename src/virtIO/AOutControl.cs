@@ -39,7 +39,7 @@ namespace virtIO
         private Color barBaseColor = Color.Green;
 
         private bool highlight;
-        private string text;
+        private string text = "";
 
         private Font currentFont = SystemFonts.DefaultFont;
 
