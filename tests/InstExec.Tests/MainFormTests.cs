@@ -424,8 +424,7 @@ namespace InstExec.Tests
                     DateTime end = DateTime.Now.AddSeconds(60);
                     while (!File.Exists(socket) && !p.HasExited && DateTime.Now < end)
                         Thread.Sleep(100);
-                    string output = Path.Combine(home, "out.txt");
-                    Assert.True(File.Exists(socket), "no pipe: " + (File.Exists(output) ? File.ReadAllText(output) : ""));
+                    Assert.True(File.Exists(socket), "no pipe: " + string.Concat(Directory.GetFiles(home, "*.txt", SearchOption.AllDirectories).Select(File.ReadAllText)));
                     whileRunning(socket);
                     Assert.True(p.WaitForExit(30000), "still running");
                     return p.ExitCode;
@@ -455,7 +454,8 @@ namespace InstExec.Tests
         [Fact]
         public void ClosingSavesTheDefaultLayoutAndTheNextStartRestoresIt()
         {
-            string home = Path.Combine(Path.GetTempPath(), "shell-home-" + Guid.NewGuid().ToString("N"));
+            // short: the pipe's socket path must stay within 108 characters
+            string home = Path.Combine(Path.GetTempPath(), "iex-" + Guid.NewGuid().ToString("N").Substring(0, 8));
             Directory.CreateDirectory(home);
             try
             {
