@@ -22,7 +22,7 @@ namespace CrashRptNet
 
         public static void GenerateErrorReport(Exception exception)
         {
-            string path = Path.Combine(Path.GetTempPath(), "crashrpt-" + DateTime.Now.ToString("yyyyMMdd-HHmmss") + ".txt");
+            string path = Path.Combine(Path.GetTempPath(), "crashrpt-" + DateTime.Now.ToString("yyyyMMdd-HHmmss-fff") + ".txt");
             File.WriteAllText(path, appName + "\n" + DateTime.Now.ToString("o") + "\nnot sent to " + crashUrl + "\n\n" + exception + "\n");
             Console.Error.WriteLine("Crash report written to " + path);
         }
