@@ -17,6 +17,8 @@ namespace Main.Controls.Containers {
     private readonly Label indicators = new Label();
     private readonly Panel status = new Panel();
     private readonly ToolTip toolTip = new ToolTip();
+    private readonly Font boldFont;
+    private readonly Font regularFont;
     private FormHolder holder;
 
     public ModuleItem() {
@@ -29,6 +31,8 @@ namespace Main.Controls.Containers {
       check.Dock = DockStyle.Fill;
       check.AutoEllipsis = true;
       check.CheckedChanged += (s, e) => OnCheckedChanged?.Invoke(holder, this, check.Checked);
+      regularFont = check.Font;
+      boldFont = new Font(regularFont, FontStyle.Bold);
       Controls.Add(check);
       Controls.Add(indicators);
       Controls.Add(status);
@@ -68,7 +72,7 @@ namespace Main.Controls.Containers {
     private void UpdateStatus() {
       BaseForm f = holder.Form;
       check.ForeColor = f.FormEnabled ? SystemColors.ControlText : SystemColors.GrayText;
-      check.Font = new Font(check.Font, f.PendingData ? FontStyle.Bold : FontStyle.Regular);
+      check.Font = f.PendingData ? boldFont : regularFont;
       indicators.Text = (f.LogEnabled ? "L" : "") + (f.MonitorEnabled || f.KeepMonitor ? " M" : "") + (f.VirtualEnabled ? " V" : "");
       status.BackColor = statusColors[(int)f.ModuleStatus];
     }
