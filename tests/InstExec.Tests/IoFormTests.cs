@@ -180,8 +180,10 @@ namespace InstExec.Tests
         {
             Ui.Run(() => form.Show());
             OnboardConfig();
+            // The list may still hold the modules of an earlier test: wait for the new ones.
+            var old = Ui.Run(() => Get<ListBox>("deviceList").Items.Cast<object>().ToList());
             Device.Publish("/D2C/IOEXT", ExtList((0, 3, 2, 1, 8, 4), (-1, 5, 0, 0, 16, 16)));
-            Assert.True(Ui.WaitFor(() => Get<ListBox>("deviceList").Items.Count == 3));
+            Assert.True(Ui.WaitFor(() => Get<ListBox>("deviceList").Items.Count == 3 && !old.Contains(Get<ListBox>("deviceList").Items[1])));
         }
 
         [Fact]
