@@ -342,8 +342,9 @@ namespace InstExec.Tests
             {
                 using (var pipe = Pipe())
                     Send(pipe, "SER:" + OtherSerial);
+                // Until the connect is through: a switch while it is under way is not this job.
                 Assert.True(Ui.WaitFor(() => Comm.Serial == OtherSerial && Box("serialNumber") == "000654321"
-                    && Led == "Waiting for device", 10000));
+                    && Led == "Waiting for device" && Comm.Connected && !Private<bool>(Comm, "connecting"), 10000));
                 Assert.False(Comm.DeviceConnected);
             }
             finally
