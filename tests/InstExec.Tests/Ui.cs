@@ -19,17 +19,32 @@ namespace InstExec.Tests
         {
             var ready = new ManualResetEvent(false);
             Control c = null;
+            Exception error = null;
             var t = new Thread(() =>
             {
-                c = new Control();
-                c.CreateControl();
-                ready.Set();
+                try
+                {
+                    c = new Control();
+                    c.CreateControl();
+                }
+                catch (Exception e)
+                {
+                    // The test host keeps running when a thread dies: hand the error on.
+                    error = e;
+                    return;
+                }
+                finally
+                {
+                    ready.Set();
+                }
                 Application.Run();
             });
             t.SetApartmentState(ApartmentState.STA);
             t.IsBackground = true;
             t.Start();
             ready.WaitOne();
+            if (error != null)
+                throw new InvalidOperationException("The UI thread did not start: " + error);
             marshal = c;
         }
 
