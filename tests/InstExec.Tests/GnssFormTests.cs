@@ -38,9 +38,7 @@ namespace InstExec.Tests
             Assert.True(Ui.WaitFor(() => form.Visible == on));
         }
 
-        T Get<T>(string name) where T : Control => (T)form.Controls.Find(name, true).Single();
-
-        static T Get<T>(Control c, string name) where T : Control => (T)c.Controls.Find(name, true).Single();
+        T Get<T>(string name) where T : Control => Modules.Find<T>(form, name);
 
         static void Publish(params byte[] msg) => Device.Publish("/D2C/GNSS", msg);
 
@@ -68,7 +66,7 @@ namespace InstExec.Tests
 
         static bool Mode(byte[] p, uint bit, bool set) => p.Length == 5 && p[0] == 2 && ((BitConverter.ToUInt32(p, 1) & bit) != 0) == set;
 
-        object Cell(string grid, int row, string col) => Get<DataGridView>(Get<Control>(grid), "satGrid").Rows[row].Cells[col].Value;
+        object Cell(string grid, int row, string col) => Modules.Find<DataGridView>(Get<Control>(grid), "satGrid").Rows[row].Cells[col].Value;
 
         string Nmea(byte[] p) => Encoding.ASCII.GetString(p, 1, p.Length - 1);
 
@@ -104,16 +102,16 @@ namespace InstExec.Tests
         {
             Config(2, 0x05, 2, 1);
             Assert.True(Ui.WaitFor(() => Get<ControlLibrary.LedWithLabel>("gnssPower").LedOn
-                && Get<Label>(Get<Control>("gpsSats"), "enabledLabel").Text == "GPS is enabled"
-                && Get<Label>(Get<Control>("sbasSatellites"), "enabledLabel").Text == "SBAS is enabled"
-                && Get<Label>(Get<Control>("glonassSats"), "enabledLabel").Text == "GLONASS is disabled"
-                && Get<Label>(Get<Control>("galileoSats"), "enabledLabel").Text == "Galileo is enabled"));
+                && Modules.Find<Label>(Get<Control>("gpsSats"), "enabledLabel").Text == "GPS is enabled"
+                && Modules.Find<Label>(Get<Control>("sbasSatellites"), "enabledLabel").Text == "SBAS is enabled"
+                && Modules.Find<Label>(Get<Control>("glonassSats"), "enabledLabel").Text == "GLONASS is disabled"
+                && Modules.Find<Label>(Get<Control>("galileoSats"), "enabledLabel").Text == "Galileo is enabled"));
             var timer = (System.Timers.Timer)typeof(GnssForm).GetField("timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
             Assert.Equal(250, timer.Interval);
 
             Config(0, 0x05);
             Assert.True(Ui.WaitFor(() => !Get<ControlLibrary.LedWithLabel>("gnssPower").LedOn
-                && Get<Label>(Get<Control>("gpsSats"), "enabledLabel").Text == "GPS is disabled"));
+                && Modules.Find<Label>(Get<Control>("gpsSats"), "enabledLabel").Text == "GPS is disabled"));
             Assert.Equal(1000, timer.Interval);
         }
 
