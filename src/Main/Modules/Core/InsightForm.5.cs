@@ -233,6 +233,8 @@ namespace Main.Modules.Core
                 {
                     CacheValue = 0;
                 }
+                // Shows the new holder also when its value equals the cached one.
+                UpdateEditText();
             }
         }
 

@@ -57,7 +57,6 @@ namespace Main.Modules.Core
                 if (value is IntegerData id)
                 {
                     intEdit.Data = id;
-                    intEdit.HexFormat = intEdit.HexFormat;  // shows the holder's value even when it equals the last one
                     editor = intEdit;
                 }
                 else if (value is BoolData bd)
