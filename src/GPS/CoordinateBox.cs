@@ -159,7 +159,7 @@ namespace GPS
 
 			private bool Validate(int degree, int min, int decMin)
 			{
-				return (degree <= 90 && degree >= 0 && min < 60 && min >= 0 && decMin < 10000 && decMin >= 0);
+				return (degree <= (Direction == CoordinateType.LONGITUDE ? 180 : 90) && degree >= 0 && min < 60 && min >= 0 && decMin < 10000 && decMin >= 0);
 			}
 
 			private bool Validate(DecimalMinutesData d)

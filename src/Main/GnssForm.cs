@@ -936,6 +936,7 @@ namespace Main
                 Lon = rmc.Lon,
                 Quality = quality,
                 NumSv = numSv > 12 ? 12 : numSv,
+                HDOP = cacheHDoP,
                 Alt = cacheAlt,
                 AltUnit = "M",
                 Sep = 0.0,

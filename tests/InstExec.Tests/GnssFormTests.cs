@@ -157,16 +157,27 @@ namespace InstExec.Tests
         }
 
         [Fact]
-        public void Position_SouthAndWestAreShown()
+        public void Position_SouthAndWestPast90AreShownAndSentBack()
         {
-            Position(3, -33512345, -70123456, 0, 0, 0, 100, 100, 100);
+            Config(2, 0x01);
+            Position(3, -33512345, -98123456, 0, 0, 0, 100, 100, 100);
             Assert.True(Ui.WaitFor(() => Get<CoordinateBox>("latCoord").Text.StartsWith("33° 51") && Get<CoordinateBox>("latCoord").Text.EndsWith("S")
-                && Get<CoordinateBox>("lonCoord").Text.StartsWith("70° 12") && Get<CoordinateBox>("lonCoord").Text.EndsWith("W")));
+                && Get<CoordinateBox>("lonCoord").Text.StartsWith("98° 12") && Get<CoordinateBox>("lonCoord").Text.EndsWith("W")));
             Ui.Run(() =>
             {
                 var lat = Get<CoordinateBox>("latCoord").Value;
                 Assert.Equal((33, 51, 2345, false), (lat.degree, lat.min, lat.decMin, lat.posDir));
             });
+            Virtual(true);
+            try
+            {
+                Device.ClearSent();
+                Assert.Contains(",3351.2345,S,09812.3456,W,", Burst()[0]);
+            }
+            finally
+            {
+                Virtual(false);
+            }
         }
 
         [Fact]
@@ -240,15 +251,15 @@ namespace InstExec.Tests
         }
 
         [Fact]
-        public void Virtual_GgaAltitudeHasNoThousandsSeparator()
+        public void Virtual_GgaCarriesHdopAndAltitudeWithoutThousandsSeparator()
         {
             Config(2, 0x01);
-            Ui.Run(() => Get<NumericUpDown>("altitudeNum").Value = 1234.5m);
+            Ui.Run(() => { Get<NumericUpDown>("altitudeNum").Value = 1234.5m; Get<NumericUpDown>("hdopNum").Value = 1.2m; });
             Virtual(true);
             try
             {
                 Device.ClearSent();
-                Assert.Contains(",1234.50,M,", Burst().Single(s => s.Contains("GGA,")));
+                Assert.Contains(",1.20,1234.50,M,", Burst().Single(s => s.Contains("GGA,")));
             }
             finally
             {
