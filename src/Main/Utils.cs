@@ -204,6 +204,22 @@ namespace Main
             // Note: This method overrides the default F1 handler.
             ctl.HelpRequested += new HelpEventHandler(ctl_HelpRequested);
             boundHelpControls[ctl] = topicID;
+            // Mono never raises HelpRequested: F1 comes as a key, to a form from all its controls.
+            if (IsMono)
+            {
+                if (ctl is Form)
+                    ((Form)ctl).KeyPreview = true;
+                ctl.KeyDown += ctl_KeyDown;
+            }
+        }
+
+        static void ctl_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyData == Keys.F1)
+            {
+                e.Handled = true;
+                ctl_HelpRequested(sender, new HelpEventArgs(Control.MousePosition));
+            }
         }
 
         static void ctl_HelpRequested(object sender, HelpEventArgs hlpevent)

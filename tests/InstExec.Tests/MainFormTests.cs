@@ -170,6 +170,54 @@ namespace InstExec.Tests
         }
 
         [Fact]
+        public void AWindowShownTheFirstTimeLiesBesideTheMainWindow()
+        {
+            // a serial port that no other test lists: its window is made and shown here first
+            Device.Publish("/D2C/VCOM", Modules.Msg((byte)1, "COM-3", 0x0Du, 1u, 9600u, (byte)8, (byte)0, (byte)1, false));
+            SerForm serial = Modules.Open<SerForm>("Serial port 4 ( RS232 )");
+            try
+            {
+                Assert.Equal(Ui.Run(() => (Point)Call("FindLocation", serial)), Ui.Run(() => serial.Location));
+            }
+            finally
+            {
+                Device.Publish("/D2C/VCOM", Modules.Msg((byte)2, "COM-3"));
+            }
+        }
+
+        /// <summary>Presses F1 in the control as its window gets the key, and returns the text of the
+        /// message box that answers (the help file is not beside the test runner), which it closes.</summary>
+        static string PressF1(Control c)
+        {
+            var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            Ui.Run(() => c.BeginInvoke((Action)(() => wndProc.Invoke(c, new object[] { Message.Create(c.Handle, 0x100, (IntPtr)0x70, IntPtr.Zero) }))));
+            Form box = null;
+            Assert.True(Ui.WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null));
+            string text = Ui.Run(() => (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+            Ui.Run(() => box.Close());
+            return text;
+        }
+
+        [Fact]
+        public void F1InTheMainWindowAndInAModuleWindowOpensTheHelp()
+        {
+            // as MainForm_Load does
+            Ui.Run(() => Utils.AddHelpFor(App.Main, "10000"));
+            Assert.EndsWith("RTCUIEX.chm is missing.", PressF1(App.Field<TextBox>("serialNumber")));
+
+            LogForm log = App.Form<LogForm>();
+            Ui.Run(() => Holder(log).Module.Checked = true);
+            try
+            {
+                Assert.EndsWith("RTCUIEX.chm is missing.", PressF1(Ui.Run(() => log.Controls.Find("logControl1", true).Single())));
+            }
+            finally
+            {
+                Ui.Run(() => Holder(log).Module.Checked = false);
+            }
+        }
+
+        [Fact]
         public void SaveAndLoadConfigRestorePositionsAndOpenWindows()
         {
             string path = Path.Combine(Path.GetTempPath(), "shell-" + Guid.NewGuid().ToString("N") + ".iexconfig");

@@ -412,7 +412,10 @@ namespace Main.Properties
                         }
                         
                     }
-                    // Shown as owned by the main form.
+                    // Shown as owned by the main form. Mono centres a CenterParent window
+                    // over its owner even when it is not modal, so the place above is kept.
+                    if (Utils.IsMono)
+                        menu.Form.StartPosition = FormStartPosition.Manual;
                     menu.Form.Show(this);
                 }
             }
