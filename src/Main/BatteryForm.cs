@@ -160,6 +160,8 @@ namespace Main
         public BatteryForm() : base()
         {
             InitializeComponent();
+            if (Utils.IsMono)
+                MonoUndockFill(this);
 
             this.RestoreLayoutSize = false;
 

@@ -151,6 +151,23 @@ namespace Main
         public GnssForm()
         {
             InitializeComponent();
+            // Under Mono a table keeps a fixed row's height when the font scales its controls,
+            // ignores a span that ends in its last column, sizes an AutoSize up-down box a few
+            // pixels wide and gives a table first in a flow column the whole width (this one takes
+            // the column's instead); an up-down box's arrows cover the right end of its text.
+            if (Utils.IsMono)
+            {
+                layoutTable.RowStyles[0].SizeType = SizeType.AutoSize;
+                foreach (NumericUpDown num in new[] { pdopNum, vdopNum, hdopNum, altitudeNum, speedNum, courseNum })
+                    num.TextAlign = HorizontalAlignment.Left;
+                altitudeNum.Dock = DockStyle.Fill;
+                latCoord.AutoSize = lonCoord.AutoSize = false;
+                tableLayoutPanel1.SetColumnSpan(latCoord, 1);
+                tableLayoutPanel1.SetColumnSpan(lonCoord, 1);
+                MonoUndockFill(this);
+                tableLayoutPanel4.AutoSize = false;
+                tableLayoutPanel4.Dock = DockStyle.Fill;
+            }
 
             RestoreLayoutSize = false;
             comm = DeviceComm.Instance;

@@ -48,6 +48,8 @@ namespace Main
     public IoForm()
     {
       InitializeComponent();
+      if (Utils.IsMono)
+        MonoUndockFill(this);
 
       onboardIO = new Data.IODevice(TOPIC_IO, 12, 12, 4, 4, 4, 4);
       onboardIO.IsOnboard = true;

@@ -36,6 +36,14 @@ namespace InstExec.Tests
         static bool Mode(byte[] p, uint bits) => p.Length == 5 && p[0] == 2 && (BitConverter.ToUInt32(p, 1) & bits) == bits;
 
         [Fact]
+        public void EveryGroupAndBoxLiesInsideTheWindow()
+        {
+            Ui.Run(() => form.Show());
+            Device.Publish("/D2C/PWR", Info);
+            Assert.True(Ui.WaitFor(() => Get<Control>("extAcBox").Visible && Modules.OutOfSight(form).Length == 0), string.Join(", ", Ui.Run(() => Modules.OutOfSight(form))));
+        }
+
+        [Fact]
         public void InfoAndDataFromTheDeviceAreShown()
         {
             Ui.Run(() => form.Show());

@@ -181,6 +181,13 @@ namespace InstExec.Tests
         }
 
         [Fact]
+        public void PositionTab_ShowsEveryGroupAndBoxInsideTheWindow()
+        {
+            Ui.Run(() => Get<TabControl>("tabControl1").SelectedIndex = 0);
+            Assert.True(Ui.WaitFor(() => Get<GroupBox>("antennaGroup").Visible && Modules.OutOfSight(form).Length == 0), string.Join(", ", Ui.Run(() => Modules.OutOfSight(form))));
+        }
+
+        [Fact]
         public void Showing_SendsMonitorMode()
         {
             Tick(false);
@@ -206,7 +213,7 @@ namespace InstExec.Tests
             {
                 Assert.NotNull(Device.WaitSent("/GNSS", p => Mode(p, 4, true)));
                 Publish(new byte[] { 6 }.Concat(Encoding.ASCII.GetBytes("$GPGLL,5551.3075,N,00951.0547,E,100215.00,A*2C")).ToArray());
-                var list = Ui.Run(() => Descendants(Get<Control>("logControl1")).OfType<WrapMiscDLL.StringList>().First());
+                var list = Ui.Run(() => Modules.Descendants(Get<Control>("logControl1")).OfType<WrapMiscDLL.StringList>().First());
                 Assert.True(Ui.WaitFor(() => Enumerable.Range(0, list.Count()).Any(i => list.Get(i).Contains("NMEA: $GPGLL,5551.3075"))));
             }
             finally
@@ -214,8 +221,6 @@ namespace InstExec.Tests
                 Ui.Run(() => { Get<CheckBox>("logNmea").Checked = false; Get<TableCollapseButton>("logCollapse").Collapsed = true; });
             }
         }
-
-        static IEnumerable<Control> Descendants(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
 
         [Fact]
         public void Virtual_SendsSimulateModeThenNmeaFromTheWindow()

@@ -100,6 +100,14 @@ namespace InstExec.Tests
         }
 
         [Fact]
+        public void EveryPanelAndBoxLiesInsideTheWindow()
+        {
+            OnboardConfig();
+            Ui.Run(() => form.Show());
+            Assert.True(Ui.WaitFor(() => Get<AOPanel>("aOutputPanel").Visible && Modules.OutOfSight(form).Length == 0), string.Join(", ", Ui.Run(() => Modules.OutOfSight(form))));
+        }
+
+        [Fact]
         public void ShowingAndVirtualInputsAreSentToTheDevice()
         {
             OnboardConfig();

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -73,6 +75,22 @@ namespace InstExec.Tests
             closer.Join();
             return texts;
         }
+
+        public static IEnumerable<Control> Descendants(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
+
+        /// <summary>The names of the window's shown groups, buttons and input boxes that are not
+        /// wholly inside each of their containers (partly or wholly out of sight). On the UI thread.</summary>
+        public static string[] OutOfSight(Form f) => Descendants(f)
+            .Where(c => c.Visible && (c is GroupBox || c is ButtonBase || c is UpDownBase || c is TrackBar || c is TextBoxBase && !(c.Parent is UpDownBase)))
+            .Where(c =>
+            {
+                Rectangle r = c.Parent.RectangleToScreen(c.Bounds);
+                for (Control a = c.Parent; a != null; a = a.Parent)
+                    if (!a.RectangleToScreen(a.ClientRectangle).Contains(r))
+                        return true;
+                return false;
+            })
+            .Select(c => c.Name).ToArray();
 
         /// <summary>A device message: bytes, ushort, uint, int, bool, byte[], and strings with their NUL.</summary>
         public static byte[] Msg(params object[] parts)

@@ -440,6 +440,24 @@ namespace Main.Controls.Containers
                 Size = layout.size;
             }
         }
+
+        /// <summary>
+        /// Mono sizes an AutoSize group box from the bounds of a child that is docked to fill it,
+        /// so each layout makes both larger. Called under Mono only: such a child keeps its own
+        /// size instead, and each AutoSize control goes back to its preferred size.
+        /// </summary>
+        protected static void MonoUndockFill(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                MonoUndockFill(c);
+                if (c.Dock == DockStyle.Fill && parent.AutoSize && parent is GroupBox)
+                    c.Dock = DockStyle.None;
+                if (c.AutoSize)
+                    c.Size = c.PreferredSize;
+            }
+        }
+
         private void BaseForm_Load(object sender, EventArgs e)
         {
             // TopicId has to be set before the form loads, or no help is registered.
