@@ -40,7 +40,7 @@ namespace InstExec.Tests
         {
             Ui.Run(() => form.Show());
             Device.Publish("/D2C/PWR", Info);
-            Assert.True(Ui.WaitFor(() => Get<Control>("extAcBox").Visible && Modules.OutOfSight(form).Length == 0), string.Join(", ", Ui.Run(() => Modules.OutOfSight(form))));
+            Modules.AssertAllInSight(form, () => Get<Control>("extAcBox").Visible);
         }
 
         [Fact]

@@ -184,7 +184,7 @@ namespace InstExec.Tests
         public void PositionTab_ShowsEveryGroupAndBoxInsideTheWindow()
         {
             Ui.Run(() => Get<TabControl>("tabControl1").SelectedIndex = 0);
-            Assert.True(Ui.WaitFor(() => Get<GroupBox>("antennaGroup").Visible && Modules.OutOfSight(form).Length == 0), string.Join(", ", Ui.Run(() => Modules.OutOfSight(form))));
+            Modules.AssertAllInSight(form, () => Get<GroupBox>("antennaGroup").Visible);
         }
 
         [Fact]

@@ -104,7 +104,7 @@ namespace InstExec.Tests
         {
             OnboardConfig();
             Ui.Run(() => form.Show());
-            Assert.True(Ui.WaitFor(() => Get<AOPanel>("aOutputPanel").Visible && Modules.OutOfSight(form).Length == 0), string.Join(", ", Ui.Run(() => Modules.OutOfSight(form))));
+            Modules.AssertAllInSight(form, () => Get<AOPanel>("aOutputPanel").Visible);
         }
 
         [Fact]

@@ -191,11 +191,7 @@ namespace InstExec.Tests
         {
             var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
             Ui.Run(() => c.BeginInvoke((Action)(() => wndProc.Invoke(c, new object[] { Message.Create(c.Handle, 0x100, (IntPtr)0x70, IntPtr.Zero) }))));
-            Form box = null;
-            Assert.True(Ui.WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null));
-            string text = Ui.Run(() => (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-            Ui.Run(() => box.Close());
-            return text;
+            return Modules.CloseMessageBox();
         }
 
         [Fact]

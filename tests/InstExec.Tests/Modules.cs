@@ -76,11 +76,22 @@ namespace InstExec.Tests
             return texts;
         }
 
+        /// <summary>Waits for the message box that is shown, closes it and returns its text.</summary>
+        public static string CloseMessageBox()
+        {
+            Form box = null;
+            Assert(Ui.WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null), "no message box");
+            // Mono's message box keeps its text in this field
+            string text = Ui.Run(() => (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+            Ui.Run(() => box.Close());
+            return text;
+        }
+
         public static IEnumerable<Control> Descendants(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Descendants(x)));
 
         /// <summary>The names of the window's shown groups, buttons and input boxes that are not
         /// wholly inside each of their containers (partly or wholly out of sight). On the UI thread.</summary>
-        public static string[] OutOfSight(Form f) => Descendants(f)
+        static string[] OutOfSight(Form f) => Descendants(f)
             .Where(c => c.Visible && (c is GroupBox || c is ButtonBase || c is UpDownBase || c is TrackBar || c is TextBoxBase && !(c.Parent is UpDownBase)))
             .Where(c =>
             {
@@ -91,6 +102,13 @@ namespace InstExec.Tests
                 return false;
             })
             .Select(c => c.Name).ToArray();
+
+        /// <summary>Waits until the window is ready and shows all its groups, buttons and boxes.</summary>
+        public static void AssertAllInSight(Form f, Func<bool> ready)
+        {
+            if (!Ui.WaitFor(() => ready() && OutOfSight(f).Length == 0))
+                throw new Xunit.Sdk.XunitException("out of sight: " + string.Join(", ", Ui.Run(() => OutOfSight(f))));
+        }
 
         /// <summary>A device message: bytes, ushort, uint, int, bool, byte[], and strings with their NUL.</summary>
         public static byte[] Msg(params object[] parts)

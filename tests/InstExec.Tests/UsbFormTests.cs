@@ -111,11 +111,7 @@ namespace InstExec.Tests
                 var onDoubleClick = typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
                 tree.BeginInvoke((Action)(() => onDoubleClick.Invoke(tree, new object[] { EventArgs.Empty })));
             });
-            Form box = null;
-            Assert.True(Ui.WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm")) != null));
-            // Mono's message box keeps its text in this field
-            string text = Ui.Run(() => (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
-            Ui.Run(() => box.Close());
+            string text = Modules.CloseMessageBox();
             Assert.Equal("Path: usb1\nType: Mass Storage Device\nID: 0781:5567\nManufacturer: Acme\nProduct: Cruzer\nSerial number: SN42\nVersion: 1.00", text);
         }
 
