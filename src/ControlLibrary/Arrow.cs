@@ -200,7 +200,8 @@ namespace ControlLibrary
         {
             if (!this.ReadOnly)
             {
-                Checked = !Checked;
+                _checked = !_checked;
+                Invalidate();
                 OnCheckedChanged(sender);
             }
         }
@@ -214,14 +215,16 @@ namespace ControlLibrary
             Rectangle bounds = this.ClientRectangle;
             using (Bitmap buff = new Bitmap(bounds.Width, bounds.Height))
             {
-                Graphics g = Graphics.FromImage(buff);
-                if (g == null)
+                using (Graphics g = Graphics.FromImage(buff))
                 {
-                    return;
+                    if (g == null)
+                    {
+                        return;
+                    }
+                    g.SmoothingMode = SmoothingMode.HighQuality;
+                    drawControl(g, bounds);
+                    e.Graphics.DrawImageUnscaled(buff, 0, 0);
                 }
-                g.SmoothingMode = SmoothingMode.HighQuality;
-                drawControl(g, bounds);
-                e.Graphics.DrawImageUnscaled(buff, 0, 0);
             }
         }
 
