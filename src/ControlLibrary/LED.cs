@@ -49,8 +49,11 @@ namespace ControlLibrary
             darkColors[id] = col;
             darkDarkColors[id] = ControlPaint.DarkDark(col);
 
+            Bitmap oldBmp = offScreenBmp[id];
             offScreenBmp[id] =
             new Bitmap(this.ClientRectangle.Width, this.ClientRectangle.Height);
+            if (oldBmp != null)
+                oldBmp.Dispose();
 
             Graphics offScreenGraphics = Graphics.FromImage(offScreenBmp[id]);
 
@@ -62,6 +65,7 @@ namespace ControlLibrary
                 = SmoothingMode.HighQuality;
 
             drawControl(offScreenGraphics, id);
+            offScreenGraphics.Dispose();
         }
 
         public Color ColorOff
@@ -143,10 +147,12 @@ namespace ControlLibrary
             // Layers are drawn from the bottom up: the darkest shade as a full-size rim, the main
             // colour inset by b, then a glow that fades from the light shade at the centre to
             // transparent at the edge.
-            g.FillEllipse(new SolidBrush(darkDarkColors[color]),
+            using (SolidBrush darkDarkBrush = new SolidBrush(darkDarkColors[color]))
+                g.FillEllipse(darkDarkBrush,
                           darkRect);
 
-            g.FillEllipse(new SolidBrush(darkColors[color]),
+            using (SolidBrush darkBrush = new SolidBrush(darkColors[color]))
+                g.FillEllipse(darkBrush,
                           rect);
 
             GraphicsPath path = new GraphicsPath();
@@ -166,13 +172,19 @@ namespace ControlLibrary
             GraphicsPath pathInner = new GraphicsPath();
             pathInner.AddEllipse(hightlightRect);
 
-            PathGradientBrush brushInner = new PathGradientBrush(path);
+            PathGradientBrush brushInner = new PathGradientBrush(pathInner);
             brushInner.CenterColor = Color.FromArgb(180, 255, 255, 255);
             brushInner.SurroundColors = new Color[] { Color.FromArgb(0, 255, 255, 255) }; ;
 
             // White at alpha 180 fades to clear over the upper-left two thirds, giving the glossy
             // spot.
             g.FillEllipse(brushInner, hightlightRect);
+
+            brush.Dispose();
+            brushInner.Dispose();
+            path.Dispose();
+            pathClip.Dispose();
+            pathInner.Dispose();
         }
 
         protected override void OnResize(EventArgs e)
@@ -185,8 +197,11 @@ namespace ControlLibrary
             {
                 // All four states are redrawn because each bitmap must match the new client size,
                 // which OnPaint draws at without scaling.
+                Bitmap oldBmp = offScreenBmp[i];
                 offScreenBmp[i] =
                 new Bitmap(this.ClientRectangle.Width, this.ClientRectangle.Height);
+                if (oldBmp != null)
+                    oldBmp.Dispose();
 
                 Graphics offScreenGraphics = Graphics.FromImage(offScreenBmp[i]);
 
@@ -196,6 +211,7 @@ namespace ControlLibrary
                 offScreenGraphics.SmoothingMode = SmoothingMode.HighQuality;
 
                 this.drawControl(offScreenGraphics, i);
+                offScreenGraphics.Dispose();
             }
         }
 
