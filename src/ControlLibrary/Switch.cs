@@ -258,9 +258,13 @@ namespace ControlLibrary
                 BoxColorFin = Checked ? onColor : offColor;
             }
 
-            GraphicsPath gp = RoundedRectangle(rect, Utils.DpiScale(this, 3), 0);
-            g.FillPath(new SolidBrush(BoxColorFin), gp);
-            g.DrawPath(new Pen(System.Drawing.Color.Black, borderSize), gp);
+            using (GraphicsPath gp = RoundedRectangle(rect, Utils.DpiScale(this, 3), 0))
+            using (SolidBrush trackBrush = new SolidBrush(BoxColorFin))
+            using (Pen trackPen = new Pen(System.Drawing.Color.Black, borderSize))
+            {
+                g.FillPath(trackBrush, gp);
+                g.DrawPath(trackPen, gp);
+            }
 
 
             // Knobs taller than 20 pixels lose one pixel on each side, so a gap shows between knob
@@ -283,13 +287,15 @@ namespace ControlLibrary
         {
             if (!Visible)
                 return;
-            Bitmap b = new Bitmap(ClientRectangle.Width, ClientRectangle.Height);
-            Graphics g = Graphics.FromImage(b);
-            if (g == null)
-                return;
-            g.SmoothingMode = SmoothingMode.HighQuality;
-            drawControl(g);
-            e.Graphics.DrawImageUnscaled(b, 0, 0);
+            using (Bitmap b = new Bitmap(ClientRectangle.Width, ClientRectangle.Height))
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                if (g == null)
+                    return;
+                g.SmoothingMode = SmoothingMode.HighQuality;
+                drawControl(g);
+                e.Graphics.DrawImageUnscaled(b, 0, 0);
+            }
         }
         /// <summary>
         /// The space key toggles just like a mouse click; this handler is attached in
