@@ -144,8 +144,12 @@ namespace ControlLibrary
                     rect.Width - 2 * borderSize, rect.Height / 2 - 2 * borderSize);
             // Focus shows only through this body colour: swActiveBgColor while focused, swBgColor
             // otherwise.
-            g.FillRectangle(new SolidBrush(Focused?swActiveBgColor: swBgColor), rect);
-            g.DrawRectangle(new Pen(Color.Black, borderSize), rect);
+            using (SolidBrush bgBrush = new SolidBrush(Focused?swActiveBgColor: swBgColor))
+            using (Pen borderPen = new Pen(Color.Black, borderSize))
+            {
+                g.FillRectangle(bgBrush, rect);
+                g.DrawRectangle(borderPen, rect);
+            }
             drawButton(g, knobRect, Focused);
         }
 
@@ -162,13 +166,15 @@ namespace ControlLibrary
         {
             if (!Visible)
                 return;
-            Bitmap b = new Bitmap(ClientRectangle.Width, ClientRectangle.Height);
-            Graphics g = Graphics.FromImage(b);
-            if (g == null)
-                return;
-            g.SmoothingMode = SmoothingMode.HighQuality;
-            drawControl(g);
-            e.Graphics.DrawImageUnscaled(b, 0, 0);
+            using (Bitmap b = new Bitmap(ClientRectangle.Width, ClientRectangle.Height))
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                if (g == null)
+                    return;
+                g.SmoothingMode = SmoothingMode.HighQuality;
+                drawControl(g);
+                e.Graphics.DrawImageUnscaled(b, 0, 0);
+            }
         }
         /// <summary>
         /// The space key toggles just like a mouse click; this handler is attached in
