@@ -96,6 +96,16 @@ namespace GPS
                 if (value == null)
                     return;
 
+                if (_inView)
+                {
+                    satType.InView--;
+                    value.InView++;
+                }
+                if (_used)
+                {
+                    satType.InUse--;
+                    value.InUse++;
+                }
                 satType = value;
                 // NumericUpDown pulls Value into the new range, so switching from GPS with id 1 to
                 // GLONASS (65–96) makes the id 65.
@@ -105,7 +115,7 @@ namespace GPS
         }
 
         /// <summary>
-        /// This zeroes the shared totals and the GPS, SBAS and GLONASS counters only. It leaves
+        /// This zeroes the shared totals and the counters of every SatelliteType. It leaves
         /// every row's check boxes and mirrored flags unchanged.
         /// </summary>
         public static void Reset()
@@ -116,6 +126,8 @@ namespace GPS
             SatelliteType.GPS.Reset();
             SatelliteType.SBAS.Reset();
             SatelliteType.GLONASS.Reset();
+            SatelliteType.GALILEO.Reset();
+            SatelliteType.BEIDOU.Reset();
         }
 
         #region Events
