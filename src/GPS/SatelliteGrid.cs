@@ -560,7 +560,7 @@ namespace GPS
         {
             // Column -1 is the row header. Setting Handled replaces the default header drawing
             // with the background and the header text at a small offset.
-            if (e.ColumnIndex == -1 && 
+            if (e.ColumnIndex == -1 && e.RowIndex >= 0 &&
                 ((e.State & DataGridViewElementStates.Displayed) == DataGridViewElementStates.Displayed))
             {
                 e.PaintBackground(e.CellBounds, ((e.State & DataGridViewElementStates.Selected) == DataGridViewElementStates.Selected));
