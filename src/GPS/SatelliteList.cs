@@ -157,6 +157,14 @@ namespace GPS
             // Clearing and re-adding keeps the top-down order: header first, the rows by index,
             // then the status panel last.
             this.satsPanel.Controls.Clear();
+            foreach (var oldSat in this.satData)
+            {
+                if (oldSat != null)
+                {
+                    oldSat.Dispose();
+                }
+            }
+
             this.satsPanel.Controls.Add(this.satsHeader);
             // Runs before any row is built, so whatever Reset clears for this type is cleared
             // before the new rows set their flags.
@@ -165,6 +173,7 @@ namespace GPS
             {
                 this.satData[i] = new SatelliteData();
                 this.satData[i].Type = this.type;
+                this.satData[i].ReadOnly = this.readOnly;
                 this.satData[i].Index = i + 1;
                 // Ids run upward from the type's MinId; a MinId of 1 gives Ids 1 to 12.
                 this.satData[i].Id = i + this.type.MinId;
