@@ -107,6 +107,7 @@ namespace Main
 					// exists, the catch below kills the process instead.
 					EventWaitHandle wh = EventWaitHandle.OpenExisting(stop_file);
 					wh.Set();
+					wh.Close();
 					// now wait for process to exit
 					if (p.WaitForExit(5000) == false)
 					{
@@ -202,15 +203,17 @@ namespace Main
 
 			try
 			{
-				System.IO.StreamWriter f = new System.IO.StreamWriter(cfg_file);
-				f.WriteLine("pid_file " + System.IO.Path.Combine(Data.StoragePaths.P.MqttConfigFolder, "pid_file"));
-				f.WriteLine("listener {0} 127.0.0.1", Properties.Settings.Default.Port);
-				f.WriteLine("protocol mqtt");
-				// if password_file set then we only accept local connections with authentication.
-				f.WriteLine("password_file " + pwfile);
-				// Closed before the password tool runs, so the configuration is complete even if
-				// password creation fails.
-				f.Close();
+				using (System.IO.StreamWriter f = new System.IO.StreamWriter(cfg_file))
+				{
+					f.WriteLine("pid_file " + System.IO.Path.Combine(Data.StoragePaths.P.MqttConfigFolder, "pid_file"));
+					f.WriteLine("listener {0} 127.0.0.1", Properties.Settings.Default.Port);
+					f.WriteLine("protocol mqtt");
+					// if password_file set then we only accept local connections with authentication.
+					f.WriteLine("password_file " + pwfile);
+					// Closed before the password tool runs, so the configuration is complete even if
+					// password creation fails.
+					f.Close();
+				}
 
 				// See if password file exists. If it doesn't, make it using mosquitto_passwd.exe
 				if (File.Exists(pwfile) == false)
@@ -332,9 +335,11 @@ namespace Main
 						}
 						catch (System.ComponentModel.Win32Exception e)
 						{
-							// Thrown when the executable cannot be started; proc stays assigned
-							// but unstarted.
+							// Thrown when the executable cannot be started; proc is cleared so
+							// Start can be retried.
 							Console.WriteLine(e.Message);
+							proc = null;
+							OnError(this, "Failed to start broker: " + e.Message);
 						}
 					}
 				}
