@@ -91,7 +91,7 @@ namespace Main
 
     private void updateThread()
     {
-      while ( Main.Properties.MainForm.Instance.Running ) {
+      while ( Main.Properties.MainForm.Instance.Running && !IsDisposed ) {
         if ( updateLogEvent.WaitOne(10000) ) {
           if ( Main.Properties.MainForm.Instance.Running ) {
             try {
@@ -310,7 +310,6 @@ namespace Main
         }
       }
       Port_ConfigChanged();
-      updateStatus();
     }
 
     public override void Shutdown()
@@ -386,7 +385,11 @@ namespace Main
 
     private void chkBusOff_CheckedChanged(object sender, EventArgs e)
     {
-      Port.SetStatus(CanPort.PortStatus.CAN_STAT_BUSOFF, chkBusOff.Checked);
+      lock ( portLock ) {
+        if ( Port != null ) {
+          Port.SetStatus(CanPort.PortStatus.CAN_STAT_BUSOFF, chkBusOff.Checked);
+        }
+      }
     }
 
     private void noRsp_CheckedChanged(object sender, EventArgs e)
