@@ -19,7 +19,7 @@ namespace Main.Controls.Containers
         [DefaultValue(false)]
         public bool Hidden { get { return hide; } set { hide = value; UpdateTable(); } }
         [DefaultValue(1)]
-        public int CollapseRows { get { return rows; } set { if (value > 0) { rows = value; } } }
+        public int CollapseRows { get { return rows; } set { if (value > 0) { rows = value; if (rowStyles != null) { UpdateRowCache(); } } } }
         public bool FlexibleTable(TableLayoutPanel t)
         {
             return (tableFlex.ContainsKey(t) && tableFlex[t].Flexible);
@@ -80,7 +80,7 @@ namespace Main.Controls.Containers
             }
             if (c is TabControl)
             {
-                return c.PreferredSize + Margin.Size;
+                return c.PreferredSize + c.Margin.Size;
             }
             if (min)
             {
@@ -252,17 +252,26 @@ namespace Main.Controls.Containers
                 int row = table.GetRow(this);
                 int endrow = row + rows;
                 if (endrow > table.RowCount - 1) { endrow = table.RowCount - 1; }
-                rowStyles = new Dictionary<int, RowData>();
+                if (rowStyles == null) { rowStyles = new Dictionary<int, RowData>(); }
                 for (int i = 0; i + row < endrow; i++)
                 {
-                    rowStyles[row + 1 + i] = new RowData(table, row + 1 + i);
+                    if (!rowStyles.ContainsKey(row + 1 + i)) { rowStyles[row + 1 + i] = new RowData(table, row + 1 + i); }
                 }
             }
         }
         protected override void OnLayout(LayoutEventArgs levent)
         {
             base.OnLayout(levent);
-            if (rowStyles == null) { UpdateRowCache(); }
+            if (rowStyles == null)
+            {
+                UpdateRowCache();
+                if (rowStyles != null && (collapsed || hide)) { UpdateTable(); }
+            }
+        }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && table != null) { tableFlex.Remove(table); }
+            base.Dispose(disposing);
         }
         protected override void OnParentChanged(EventArgs e)
         {
