@@ -95,7 +95,7 @@ namespace Main.Controls.Containers {
     }
 
     public int CompareTo(FormHolder other) {
-      if (showName.Equals("Insight!")) return -1;
+      if (showName.Equals("Insight!")) return (other != null && other.showName.Equals("Insight!")) ? 0 : -1;
       if (other == null) return 1;
       if (other.showName.Equals("Insight!")) return 1;
       return showName.CompareTo(other.showName);
