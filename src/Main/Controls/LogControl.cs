@@ -128,7 +128,7 @@ namespace Main.Controls
         }
         /// <summary>
         /// Trimming happens only when a batch ends: with MaxEntries 1000 and Hysteresis 100, a list
-        /// of 1101 entries loses its oldest 100 and keeps 1001.
+        /// of 1101 entries loses its oldest 101 and keeps 1000.
         /// </summary>
         [Description("Number of entries to allow above MaxEntries before removing them all.")]
         public int Hysteresis
@@ -271,7 +271,7 @@ namespace Main.Controls
                     {
                         // cleanup some items
                         if (stringList.Count() > max_items + hysteresis)
-                            stringList.RemoveRange(0, hysteresis);
+                            stringList.RemoveRange(0, stringList.Count() - max_items);
                         stringList.LockUpdates(false);
                     }
                     if (LogToFile && stream != null)
@@ -466,6 +466,7 @@ namespace Main.Controls
             if (layout.config.ContainsKey("log.file"))
             {
                 log.FileName = layout.config["log.file"];
+                logtoFile.Enabled = (log.FileName != null && logEnable.Checked);
                 // The save-to-file flag is restored only when the stored file name is not blank.
                 // It is set on both the handler and the check box.
                 if (!String.IsNullOrWhiteSpace(log.FileName) && layout.GetBool("log.savetofile", out b))
