@@ -399,7 +399,14 @@ namespace Main.Data
 
             if (resT != null)
             {
-                resT.Wait();
+                try
+                {
+                    resT.Wait();
+                }
+                catch (AggregateException ag)
+                {
+                    Console.WriteLine(ag.Message);
+                }
             }
 
             DeviceConnected = false;
