@@ -67,6 +67,7 @@ namespace Main.Data
             AIN.Count = aIn;
             AOUT.Count = aOut;
             SW.Count = dipsw;
+            DipCount = dipsw > 2 ? 4 : 2;
             LED.Count = led;
             BaseTopic = base_topic;
             VirtExtmode = IO_MODE.VIRT_IO_OFF;
