@@ -24,6 +24,12 @@ namespace InstExec.Tests
             Assert.Equal(0x00000003u, task.IoSignals[0].IOMap);
             Assert.Equal("front door", task.IoSignals[0].Desc);
             Assert.Equal(0x00100007u, task.IoSignals[1].IOMap);
+
+            // An indented task, a signal without a direction mark, a lowercase map letter
+            text = "  TASK Aux (image:=\"Task_Aux\", class:=1)\n    Horn %q1.2; // BOOL\n  END_TASK\n";
+            var horn = Assert.Single(Assert.Single(IOCfgParser.CreateParser(Encoding.ASCII.GetBytes(text)).Parse().Tasks).IoSignals);
+            Assert.Equal("Horn", horn.Name);
+            Assert.Equal(0x00100002u, horn.IOMap);
         }
     }
 }

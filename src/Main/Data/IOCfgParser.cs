@@ -124,7 +124,7 @@ namespace Main.Data
         // $7 :I/O Description
 
         private Regex iodRegex = new Regex(
-            @"^\s*(\S+)\s+<?=>? %(\w)(\d).(\d+);\s*// (\w+)(\s*\|\s*(.+)$)?",
+            @"^\s*(\S+)\s+(?:<?=>? )?%(\w)(\d).(\d+);\s*// (\w+)(\s*\|\s*(.+)$)?",
             RegexOptions.IgnoreCase);
 
         private Regex taskRegex = new Regex(
@@ -157,7 +157,7 @@ namespace Main.Data
             {
                 iod = new IOData();
                 iod.Name = match.Groups[1].Value;
-                var ioMap = match.Groups[2].Value;
+                var ioMap = match.Groups[2].Value.ToUpperInvariant();
                 var bankIdx = match.Groups[3].Value;
                 var offset = match.Groups[4].Value;
                 iod.DataType = match.Groups[5].Value;
@@ -267,8 +267,13 @@ namespace Main.Data
 
         public IoCfg Parse()
         {
-            if (reader == null || reader.EndOfStream)
+            if (reader == null)
                 return null;
+            if (reader.EndOfStream)
+            {
+                reader.Close();
+                return null;
+            }
 
             var io = new IoCfg();
             IoTask task = null;
@@ -285,7 +290,7 @@ namespace Main.Data
                     continue;
                 if (l.StartsWith("TASK "))
                 {
-                    task = ParseTask(line);
+                    task = ParseTask(l);
                     inTask = true;
                 }
                 else if (l.StartsWith("END_TASK"))
