@@ -38,9 +38,9 @@ namespace Main
 		}
 
 		/// <summary>
-		/// Skips non-hex characters one at a time and converts each hex pair. For example, "0A 1F"
-		/// gives 0x0A, skips the space, then gives 0x1F. A trailing lone digit is dropped because
-		/// the loop needs two remaining characters.
+		/// Skips characters one at a time until two hex digits follow each other and converts each
+		/// such pair. For example, "0A 1F" gives 0x0A, skips the space, then gives 0x1F. A lone
+		/// digit, also a trailing one, is dropped.
 		/// </summary>
 		public byte[] HexStringToByteArray(string hex)
 		{
@@ -48,7 +48,7 @@ namespace Main
 			int i = 0;
 			while (i + 1 < hex.Length)
 			{
-				if (!isHex(hex[i]))
+				if (!isHex(hex[i]) || !isHex(hex[i + 1]))
 				{
 					i++;
 					continue;
