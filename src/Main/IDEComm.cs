@@ -66,8 +66,12 @@ namespace Main
 				//Clean up if we exited the loop
 				if (running == true)
 				{
-					namedPipeServer.Disconnect();
-					namedPipeServer.BeginWaitForConnection(new AsyncCallback(WaitForConnectionCallback), null);
+					try
+					{
+						namedPipeServer.Disconnect();
+						namedPipeServer.BeginWaitForConnection(new AsyncCallback(WaitForConnectionCallback), null);
+					}
+					catch (ObjectDisposedException) { }
 				}
 			}
 		}
