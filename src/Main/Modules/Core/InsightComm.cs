@@ -194,6 +194,7 @@ namespace Main.Modules.Core
 
 		void ParseVars(BinaryReader br)
 		{
+			bool bulk = false;
 			try
 			{
 				ushort count;
@@ -208,6 +209,7 @@ namespace Main.Modules.Core
 					return;
 				}
 				OnBulkUpdate(true);
+				bulk = true;
 				for (int v = 0; v != count; v++)
 				{
 					ushort task_id;
@@ -231,14 +233,18 @@ namespace Main.Modules.Core
 				}
 				OnBulkUpdate(false);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				AddLog("Value data parse error: {0}", ex.Message);
+				if (bulk)
+					OnBulkUpdate(false);
 
 			}
 		}
 
 		void ParseThrStatus(BinaryReader br)
 		{
+			bool bulk = false;
 			try
 			{
 				ushort count;
@@ -254,6 +260,7 @@ namespace Main.Modules.Core
 					return;
 				}
 				OnBulkUpdate(true);
+				bulk = true;
 				for (int Var = 0; Var != count; Var++)
 				{
 					ushort task_id;
@@ -278,8 +285,11 @@ namespace Main.Modules.Core
 				}
 				OnBulkUpdate(false);
 			}
-			catch
+			catch (Exception ex)
 			{
+				AddLog("Thread status parse error: {0}", ex.Message);
+				if (bulk)
+					OnBulkUpdate(false);
 
 			}
 		}
@@ -643,6 +653,8 @@ namespace Main.Modules.Core
 				task_id = task.task_ref;
 			if (access)
 				flags |= ReadWriteFlags.Access;
+			if (raw)
+				flags |= ReadWriteFlags.Raw;
 			if (status == 1)
 			{
 				if (readRequest == null)
@@ -794,8 +806,12 @@ namespace Main.Modules.Core
 			ref_ = (uint)(nd.Ref + AccessOffset);
 			Console.WriteLine("Write: {0}->{1:X8}: {2}x{3} @ {4}", task_id, ref_, elem_count, elem_size, start);
 
+			if (data == null || (elem_size * elem_count) > data.LongLength)
+				return false;
 			if (writeRequest == null)
 			{
+				if (!DeviceComm.Instance.DeviceConnected)
+					return false;
 				SendWriteVar(task_id, nd.ThreadRef, ref_, (ushort)(nd.Access?1:0), start, elem_count, elem_size, data);
 			}
 			else writeRequest.AddVar(task_id, nd.ThreadRef, ref_, (ushort)(nd.Access ? 1 : 0), start, elem_count, elem_size, data);
