@@ -353,6 +353,7 @@ namespace Main.Modules.Core
                     Size aSize = TextRenderer.MeasureText(e.Graphics, strAfter, e.Font, e.Bounds.Size, TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine | TextFormatFlags.NoPadding);
                     TextRenderer.DrawText(e.Graphics, strBefore, e.Font, new Rectangle(b, bSize), highlightTextColor, TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine | TextFormatFlags.NoPadding);
                     TextRenderer.DrawText(e.Graphics, strHighlight, searchFont, new Rectangle(h, hSize), highlightTextColor, TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine | TextFormatFlags.NoPadding);
+                    searchFont.Dispose();
                     TextRenderer.DrawText(e.Graphics, strAfter, e.Font, new Rectangle(a, aSize), highlightTextColor, TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine | TextFormatFlags.NoPadding);
 
                     Point dt = new Point(a.X + aSize.Width, e.Bounds.Location.Y);
