@@ -320,7 +320,7 @@ namespace Main.Modules.Core
             if (iData == null)
                 return;
 
-            if (iData.Parse(this.Text, false))
+            if (iData.Parse(this.Text, hexadecimal))
                 CacheValue = iData.IntValue;
 
             UserEdit = false;
