@@ -84,7 +84,7 @@ namespace Main.Modules.Core
                 return $"[{GetArrayIndexString(flatStart)}..{GetArrayIndexString(flatStart + count - 1u)}]";
             }
 
-            return $"[{arr_low + flatStart}..{arr_low + flatStart + count - 1u}]";
+            return $"[{GetArrayIndexString(flatStart)}..{GetArrayIndexString(flatStart + count - 1u)}]";
         }
 
         public string GetArrayElementName(string baseName, uint flatIndex)
@@ -100,6 +100,10 @@ namespace Main.Modules.Core
                 uint row = arr_low1 + (flatIndex / cols);
                 uint col = arr_low2 + (flatIndex % cols);
                 return $"{row},{col}";
+            }
+            if (IsArray && arr_dim == 1)
+            {
+                return (arr_low1 + flatIndex).ToString();
             }
 
             return (arr_low + flatIndex).ToString();
