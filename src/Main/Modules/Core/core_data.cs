@@ -861,7 +861,7 @@ namespace Main.Modules.Core
         {
             bool changed = false;
             // When this guard fails, for example on a null buffer or a dest_offset past the end of
-            // Data, the data is treated as changed and copied anyway.
+            // Data, the data is treated as changed and copied only as far as it fits.
             if (data != null &&
                 Data != null &&
                 size <= data.Length &&
@@ -879,9 +879,13 @@ namespace Main.Modules.Core
                 }
             }
             else changed = true;
-            // The copy length is the smaller of size and Len; src_offset and dest_offset do not
-            // shorten it.
-            if (changed) Array.Copy(data, src_offset, Data, dest_offset, (Len > size) ? size : Len);
+            // The copy length is the smallest of size and the room left in the source and in Data
+            // after their offsets.
+            if (changed && data != null && Data != null)
+            {
+                long count = Math.Min((long)size, Math.Min(data.Length - (long)src_offset, Data.Length - (long)dest_offset));
+                if (count > 0) Array.Copy(data, src_offset, Data, dest_offset, count);
+            }
             Valid = true;
             return changed;
         }
@@ -898,7 +902,7 @@ namespace Main.Modules.Core
             if (Data == null) Data = new byte[Len];
             if (data != null &&
                 Data != null &&
-                ((data_offset + len) <= Data.Length) &&
+                ((data_offset + len) <= data.Length) &&
                 ((start_pos + len) <= Data.Length))
             {
                 for (int i = 0; i < len && ((i + data_offset) < data.Length); i++)
@@ -1147,9 +1151,12 @@ namespace Main.Modules.Core
             PtrData sd = val as PtrData;
             if (sd != null)
             {
-                // Copies only Value and Valid; the setter is protected, so this assignment raises
-                // no change notification.
+                // Copies Value, the pointer kind flags and Valid; the setters are protected, so
+                // these assignments raise no change notification.
                 Value = sd.Value;
+                Reference = sd.Reference;
+                Stack = sd.Stack;
+                Invalid = sd.Invalid;
                 Valid = sd.Valid;
                 return true;
             }
