@@ -269,13 +269,14 @@ namespace Main.Modules.Core
 
         private static void ParseList(List<stackEntry> entries, string path)
         {
+            StreamReader sr = null;
             try
             { 
                 int readingStackEntry = 0;  //< 0 == no, 1 == start, 2 == ...
                 int readingVarState = 0; //1 == started, 2 == var, 3 == var_input, 4 == var_output, 5 == var_rc, 6 == access
                 uint line = 0;
 
-                StreamReader sr = new StreamReader(path, Encoding.Default);
+                sr = new StreamReader(path, Encoding.Default);
 
                 /*Encoding.Unicode ensures that the StreamReader identifies the character encoding 
                  * in a Byte Order Mark and automatically switches to the correct encoding to read
@@ -487,6 +488,11 @@ namespace Main.Modules.Core
                 sr.Dispose();
             }
             catch { }
+            finally
+            {
+                if (sr != null)
+                    sr.Dispose();
+            }
         }
 
         public static void ParseList(vmapTask[] tasks, string basePath)
