@@ -252,7 +252,7 @@ namespace Main.Modules.Core
                     {
                         return;
                     }
-                    foreach (nodeData item in list)
+                    foreach (nodeData item in new List<nodeData>(list))
                     {
                         nodeData fnd = item;
                         if (fnd.var.IsArray)
