@@ -312,6 +312,7 @@ namespace Main.Modules.Core
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -351,7 +352,14 @@ namespace Main.Modules.Core
                 imgHdr.program = new vpxVmapBlock();
                 imgHdr.file = hdr;
 
-                ReadVMap(rd, imgHdr, null);
+                try
+                {
+                    ReadVMap(rd, imgHdr, null);
+                }
+                catch (Exception)
+                {
+                    return null;
+                }
 
                 for (uint t = 0; t < imgHdr.task_cnt; t++)
                 {
