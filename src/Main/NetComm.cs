@@ -417,6 +417,7 @@ namespace Main {
 
             public void Unload() {
                 Data.DeviceComm.Instance.UnregisterModule(NetComm.TOPIC_NET + "/" + name);
+                Data.DeviceComm.Instance.DeviceConnectedChanged -= DeviceConnectionChanged;
             }
 
             #region Log
