@@ -678,9 +678,12 @@ namespace Main.Properties
                     }
                 if (!comm.DeviceConnected)
                 {
-                    foreach (FormHolder menu in forms)
+                    lock (this.formLock)
                     {
-                        menu.Form.SetEnabled(false);
+                        foreach (FormHolder menu in forms)
+                        {
+                            menu.Form.SetEnabled(false);
+                        }
                     }
                 }
             }));
