@@ -57,13 +57,17 @@ namespace Main
           
             CreateControl();
             Reconfigure();
-            port.ParseText = showText.Checked;
+            if (port != null)
+                port.ParseText = showText.Checked;
 
             logger = Log.Instance;
             
-            logger.AddLogHandler(port.Name, logControl1.Log);
+            if (port != null)
+            {
+                logger.AddLogHandler(port.Name, logControl1.Log);
 
-            messageControl1.SaveFile = Path.Combine(StoragePaths.P.SaveFolder, port.Name + ".xml");
+                messageControl1.SaveFile = Path.Combine(StoragePaths.P.SaveFolder, port.Name + ".xml");
+            }
             
             new Thread(updateThread).Start();
 
@@ -91,7 +95,7 @@ namespace Main
         
         void updateThread()
         {
-            while (Properties.MainForm.Instance.Running)
+            while (Properties.MainForm.Instance.Running && !IsDisposed)
             {            
                 if (updateLogEvent.WaitOne(1000 * 10))
                 {
