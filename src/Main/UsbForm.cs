@@ -234,7 +234,7 @@ namespace Main {
                 UpdateMon();
             } else {
                 Ports = 0;
-                RootNodes.Clear();
+                RootNodes = new Dictionary<int, TreeNode>();
 
                 /* Make tree GUI calls from GUI thread */
                 this.BeginInvoke((Action)(() => {
@@ -314,8 +314,14 @@ namespace Main {
             }
 
             if (parent.Nodes.ContainsKey(name)) {
-                /* remove previous entry */
-                parent.Nodes[name].Remove();
+                /* update previous entry, keep its children */
+                TreeNode old = parent.Nodes[name];
+                old.Text = tn.Text;
+                old.ImageIndex = tn.ImageIndex;
+                old.SelectedImageIndex = tn.SelectedImageIndex;
+                old.Tag = tn.Tag;
+                old.EnsureVisible();
+                return;
             }
 
             parent.Nodes.Add(tn);
@@ -410,7 +416,7 @@ namespace Main {
         }
 
         private void AddLog(string msg) {
-            if (logControl1.Enabled) {
+            if (logControl1.LogEnabled) {
                 Log.LogEntry le = new Log.LogEntry();
                 le.Message = msg;
                 le.Prefix = NAME;
@@ -460,7 +466,7 @@ namespace Main {
                     case UsbCommands.MSG_INFO: {
                         byte bf;
                         bf = 0;
-                        RootNodes.Clear();
+                        Dictionary<int, TreeNode> nodes = new Dictionary<int, TreeNode>();
                         Ports = br.ReadByte();
                         for (int i = 0; i < Ports; i++) {
                             UsbRootnode rn = new UsbRootnode(i);
@@ -471,8 +477,9 @@ namespace Main {
                             n.Tag = rn;
                             rn.TreeNode = n;
 
-                            RootNodes.Add(i, n);
+                            nodes.Add(i, n);
                         }
+                        RootNodes = nodes;
 
                         /* Make tree GUI calls from GUI thread */
                         this.BeginInvoke((Action)(() => {

@@ -95,6 +95,11 @@ namespace InstExec.Tests
                 Assert.Equal("Hub [0424:2514] USB hub", Node("Port-2", "usb2").Text);
             });
 
+            // A hub reported after the device behind it keeps that device.
+            Update(1, 0, "usb1", 0x0424, 0x2514, "USB hub");
+            Assert.True(Ui.WaitFor(() => Node("Port-1", "usb1").Text == "Hub [0424:2514] USB hub"));
+            Assert.NotNull(Ui.Run(() => Node("Port-1", "usb1", "2")));
+
             Publish(new byte[] { 3 }.Concat(Str("usb1.2")).ToArray());
             Assert.True(Ui.WaitFor(() => Node("Port-1", "usb1") != null && Node("Port-1", "usb1").Nodes.Count == 0 && Node("Port-2", "usb2") != null));
         }
