@@ -66,9 +66,11 @@ namespace Main
             try
             {
                 // save the object to our file
-                fileStream = new FileStream(filename, FileMode.Create, FileAccess.Write);
-                ser.Serialize(fileStream, data);
-                fileStream.Close();
+                using (fileStream = new FileStream(filename, FileMode.Create, FileAccess.Write))
+                {
+                    ser.Serialize(fileStream, data);
+                    fileStream.Close();
+                }
                 return true;
             }
             catch
@@ -128,7 +130,9 @@ namespace Main
         /// </summary>
         public static object RegistryGetSetting(string app_name, string name, object default_value)
         {
-            return Registry.CurrentUser.OpenSubKey("Software", true).CreateSubKey(app_name).GetValue(name, default_value);
+            using (RegistryKey software = Registry.CurrentUser.OpenSubKey("Software", true))
+            using (RegistryKey key = software.CreateSubKey(app_name))
+                return key.GetValue(name, default_value);
         }
 
         /// <summary>
@@ -136,7 +140,9 @@ namespace Main
         /// </summary>
         public static void RegistrySaveSetting(string app_name, string name, object value, RegistryValueKind kind)
         {
-            Registry.CurrentUser.OpenSubKey("Software", true).CreateSubKey(app_name).SetValue(name, value, kind);
+            using (RegistryKey software = Registry.CurrentUser.OpenSubKey("Software", true))
+            using (RegistryKey key = software.CreateSubKey(app_name))
+                key.SetValue(name, value, kind);
         }
 
         /// <summary>
