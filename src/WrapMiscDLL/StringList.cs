@@ -71,8 +71,8 @@ namespace WrapMiscDLL
         {
             if (g.MeasureString(s, font).Width > width)
             {
-                int dlen = (int)((float)s.Length * (((float)width / g.MeasureString(s, font).Width)));
-                while (g.MeasureString(s.Substring(0, dlen) + "...", font).Width > width)
+                int dlen = Math.Max(0, (int)((float)s.Length * (((float)width / g.MeasureString(s, font).Width))));
+                while (dlen > 0 && g.MeasureString(s.Substring(0, dlen) + "...", font).Width > width)
                 {
                     dlen--;
                 }
@@ -198,6 +198,17 @@ namespace WrapMiscDLL
                 return;
             }
 
+            if (InvokeRequired)
+            {
+                if (isClosing)
+                {
+                    return;
+                }
+
+                Invoke(new Action<LogListItem>(Add), sd);
+                return;
+            }
+
             sd.ResetWidth();
 
             items.Add(sd);
@@ -237,13 +248,33 @@ namespace WrapMiscDLL
 
         public void RemoveRange(int start, int count)
         {
+            if (InvokeRequired)
+            {
+                if (isClosing)
+                {
+                    return;
+                }
+
+                Invoke(new Action<int, int>(RemoveRange), start, count);
+                return;
+            }
+
+            lock (selectedItemsLock)
+            {
+                foreach (LogListItem sd in items.GetRange(start, count))
+                {
+                    sd.selected = false;
+                    selectedItems.Remove(sd);
+                }
+            }
+
             items.RemoveRange(start, count);
 
             if (!autoScroll)
             {
                 if (selectedIndex == -1 || selectedIndex >= start)
                 {
-                    if (selectedIndex > count)
+                    if (selectedIndex >= start + count)
                     {
                         selectedIndex -= count;
                     }
@@ -252,13 +283,13 @@ namespace WrapMiscDLL
                         selectedIndex = -1;
                     }
 
-                    if (scrollIndex > count)
+                    if (scrollIndex >= start + count)
                     {
                         scrollIndex -= count;
                     }
                     else
                     {
-                        scrollIndex = 0;
+                        scrollIndex = Math.Max(0, Math.Min(scrollIndex, start));
                     }
                 }
             }
@@ -437,7 +468,7 @@ namespace WrapMiscDLL
             if (SystemInformation.MouseWheelScrollLines == -1)
             {
                 // one screenful at a time
-                if (e.Delta > 0)
+                if (e.Delta < 0)
                 {
                     i = Math.Min(items.Count - 1, vs.Value + DrawCount);
                     i = Math.Max(0, i);
@@ -447,7 +478,7 @@ namespace WrapMiscDLL
                     }
                     catch (ArgumentOutOfRangeException) { }
                 }
-                else if (e.Delta < 0)
+                else if (e.Delta > 0)
                 {
                     i = Math.Max(vs.Minimum, vs.Value - DrawCount);
                     try
@@ -633,6 +664,11 @@ namespace WrapMiscDLL
 
         protected void ScrollValueChanged(object o, EventArgs e)
         {
+            if (o == vs)
+            {
+                scrollIndex = vs.Value;
+            }
+
             Invalidate();
         }
 
@@ -823,7 +859,7 @@ namespace WrapMiscDLL
                 {
                     if (items[idx].selected)
                     {
-                        g.FillRectangle(new SolidBrush(SystemColors.Highlight), itemRect);
+                        g.FillRectangle(SystemBrushes.Highlight, itemRect);
                         b = SystemBrushes.HighlightText;
                     }
                     else
