@@ -80,7 +80,9 @@ namespace virtIO
                 if (value < 1 << internalRes) {
                     _value = value;
                     track.Value = value;
+                    do_not_update = true;
                     num.Value = _value >> (internalRes - resolution);
+                    do_not_update = false;
                 }
             }
         }
@@ -140,7 +142,9 @@ namespace virtIO
         private void track_Scroll(object sender, EventArgs e) {
             if (!do_not_update) {
                 _value = track.Value;
+                do_not_update = true;
                 num.Value = _value >> (internalRes - resolution);
+                do_not_update = false;
                 OnValueChange();
             }
         }

@@ -97,6 +97,10 @@ namespace InstExec.Tests
                 Get<AIPanel>("aInputPanel").GetValue(0) == 0x1230 && Get<AIPanel>("aInputPanel").GetValue(1) == 0x0450 &&
                 Get<AOPanel>("aOutputPanel").GetValue(0) == 0x8000 &&
                 Get<AIPanel>("flexPanel").GetValue(1) == 0xFFF0));
+
+            // Bits below the shown resolution are kept.
+            Device.Publish("/D2C/IO/AIN", Analog(0x2345, 0x0567));
+            Assert.True(Ui.WaitFor(() => Get<AIPanel>("aInputPanel").GetValue(0) == 0x2345 && Get<AIPanel>("aInputPanel").GetValue(1) == 0x0567));
         }
 
         [Fact]
