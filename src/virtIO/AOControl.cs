@@ -68,6 +68,7 @@ namespace virtIO
 
         void updateMode()
         {
+            old_value = -1;
             UpdateIO();
         }
 
