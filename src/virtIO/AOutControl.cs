@@ -87,6 +87,7 @@ namespace virtIO
         private void updateMode()
         {
             UpdateIO();
+            Invalidate();
         }
 
         [EditorBrowsable(EditorBrowsableState.Always)]
@@ -184,15 +185,17 @@ namespace virtIO
             DrawBar(g, _value >> (internalRes - 10), ClientRectangle.Height);
 
             // draw Text
-            StringFormat sf = new StringFormat();
-            sf.Trimming = StringTrimming.EllipsisCharacter;
-            sf.FormatFlags = StringFormatFlags.NoWrap;
-            sf.LineAlignment = StringAlignment.Center;
-            int TextBoxOffs = Main.Utils.DpiScale(this, barWidth + 4);
-            e.Graphics.DrawString(
-                (_value >> (internalRes - resolution)).ToString(),
-                currentFont, fg,
-                new Rectangle(TextBoxOffs, ClientRectangle.Y, ClientRectangle.Width - TextBoxOffs, ClientRectangle.Height), sf);
+            using (StringFormat sf = new StringFormat())
+            {
+                sf.Trimming = StringTrimming.EllipsisCharacter;
+                sf.FormatFlags = StringFormatFlags.NoWrap;
+                sf.LineAlignment = StringAlignment.Center;
+                int TextBoxOffs = Main.Utils.DpiScale(this, barWidth + 4);
+                e.Graphics.DrawString(
+                    (_value >> (internalRes - resolution)).ToString(),
+                    currentFont, fg,
+                    new Rectangle(TextBoxOffs, ClientRectangle.Y, ClientRectangle.Width - TextBoxOffs, ClientRectangle.Height), sf);
+            }
 
             PaintText(e.Graphics, currentFont);
         }
