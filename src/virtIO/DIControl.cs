@@ -89,15 +89,15 @@ namespace virtIO
             set
             {
                 // Comparing first means setting the same value twice keeps the current font. The
-                // new font is built from the label's current font, and a later Editable set
-                // replaces it with the normal or bold font.
+                // italic font is built from the label's current font, turning off restores the
+                // Editable font, and a later Editable set replaces it with the normal or bold font.
                 if(value != ign)
                 {
                     ign = value;
                     if(value)
                         nameLabel.Font = new System.Drawing.Font(nameLabel.Font, System.Drawing.FontStyle.Italic);
                     else
-                        nameLabel.Font = new System.Drawing.Font(nameLabel.Font, System.Drawing.FontStyle.Regular);
+                        nameLabel.Font = editable ? highlightfont : normalFont;
                 }
             }
         }
