@@ -36,6 +36,8 @@ namespace virtIO
 
                     controls[i].ValueChanged += diChangedEvent;
                 }
+                if (ignition >= newCount) ignition = -1;
+                else if (ignition >= 0) controls[ignition].Ignition = true;
                 SetControls(controls);
             }
         }
