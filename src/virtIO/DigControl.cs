@@ -200,7 +200,7 @@ namespace virtIO
 
         protected override void OnKeyUp(KeyEventArgs e)
         {
-            if (!ReadOnly && e.KeyData == Keys.Space || e.KeyData == Keys.Return)
+            if (!ReadOnly && (e.KeyData == Keys.Space || e.KeyData == Keys.Return))
             {   // spacebar or enter to toggle
                 OnClick(EventArgs.Empty);
                 e.Handled = true;
@@ -260,6 +260,7 @@ namespace virtIO
             var g = Graphics.FromImage(buffer);
             if (g == null)
             {
+                buffer.Dispose();
                 return;
             }
             g.SmoothingMode = SmoothingMode.HighQuality;
@@ -267,6 +268,8 @@ namespace virtIO
             drawControl(g, r);
 
             e.Graphics.DrawImageUnscaled(buffer, 0, 0);
+            g.Dispose();
+            buffer.Dispose();
         }
 
 
