@@ -129,6 +129,7 @@ namespace virtIO
             // when too long and grey when disabled.
             int maxWidth = Main.Utils.DpiScale(this, ReservedLeft) + Padding.Right;
             g.DrawString(this.Text, font, this.Enabled ? System.Drawing.SystemBrushes.ControlText : System.Drawing.SystemBrushes.ControlDark, new System.Drawing.Rectangle(maxWidth, this.ClientRectangle.Y, this.ClientRectangle.Width - maxWidth, this.ClientRectangle.Height), format);
+            format.Dispose();
         }
 
 
