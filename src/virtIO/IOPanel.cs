@@ -159,9 +159,11 @@ namespace virtIO
       {
         _override = virt;
         update = true;
-        // Setting Checked fires instEna_CheckedChanged; it finds _override already equal and so
-        // only raises OverrideChanged.
+        // Setting Checked fires instEna_CheckedChanged; it finds _override already equal, and
+        // instEna_suppress keeps OverrideChanged from being raised.
+        instEna_suppress = true;
         instEna.Checked = _override;
+        instEna_suppress = false;
       }
       if (update & visible) UpdateVisibility();
     }
@@ -322,7 +324,9 @@ namespace virtIO
         if (_override != value)
         {
           _override = value;
+          instEna_suppress = true;
           instEna.Checked = _override;
+          instEna_suppress = false;
           UpdateVisibility();
         }
       }

@@ -202,6 +202,8 @@ namespace InstExec.Tests
         public void ExpansionModulesAreListedShownAndSimulateErrors()
         {
             ShowModules();
+            Virtual("ledPanel", true);
+            Assert.NotNull(Device.WaitSent("/IO/LED", p => Mode(p, 1)));
             Ui.Run(() =>
             {
                 var list = Get<ListBox>("deviceList");
@@ -212,6 +214,8 @@ namespace InstExec.Tests
                 Assert.Equal(2, Get<AIPanel>("aInputPanel").CountUsed);
                 Assert.Equal(1, Get<AOPanel>("aOutputPanel").CountUsed);
             });
+            // Picking a module shows its modes and sends none.
+            Assert.Null(Device.WaitSent("/IOEXT/0-3/LED", null, 1000));
             Device.Publish("/D2C/IOEXT/0-3/DIN", Bits(0x80));
             Assert.True(Ui.WaitFor(() => Get<DIPanel>("inputPanel").GetValue(7)));
 
