@@ -117,10 +117,10 @@ namespace virtIO
         {
             base.OnPaint(e);
             PaintText(e.Graphics, currentFont);
-            // The rectangle is drawn over the clip rectangle, which covers the whole control after
-            // the full Invalidate calls made on focus changes.
+            // The rectangle is drawn around the whole client area, so a partial repaint redraws
+            // the same edges.
             if(this.Focused || switch1.Focused)
-            ControlPaint.DrawFocusRectangle(e.Graphics, e.ClipRectangle);
+            ControlPaint.DrawFocusRectangle(e.Graphics, this.ClientRectangle);
         }
 
         protected override void OnLostFocus(EventArgs e)
