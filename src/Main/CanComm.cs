@@ -189,6 +189,7 @@ namespace Main
             public void Unload()
             {
                 DeviceComm.Instance.UnregisterModule(TOPIC_CAN + "/" + name);
+                DeviceComm.Instance.DeviceConnectedChanged -= DeviceConnectionChanged;
             }
 
             void AddToLog(LogEntry le)

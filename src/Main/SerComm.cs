@@ -251,6 +251,7 @@ namespace Main {
             }
             public void Unload() {
                 DeviceComm.Instance.UnregisterModule(TOPIC_SER + "/" + name);
+                DeviceComm.Instance.DeviceConnectedChanged -= DeviceConnectionChanged;
             }
             private void AddToLog(LogEntry le) {
                 lock (logLock) {
