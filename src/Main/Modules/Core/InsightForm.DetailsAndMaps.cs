@@ -619,7 +619,7 @@ namespace Main.Modules.Core
             if (tasks == null)
             {
                 model.Nodes.Clear();
-                model.Nodes.Add(new CodeNode(err, null, nodeData.ImgMap.GetImage(10), null));
+                model.Nodes.Add(new CodeNode(err, null, nodeData.ImgMap.GetImage(nodeData.ImgMap.ERROR), null));
                 codeTree.Model = model;
 
                 codeTree.EndUpdate();

@@ -496,7 +496,7 @@ namespace Main.Modules.Core
             if(fr.entry == null) {
                 // Either invalid stack entry or optimized code.
                 nodeData unk = new nodeData(nodeData.nodeType.STACK_ENTRY, true);
-                nodeData.CreateNode(null, "<Unknown>", null, 10, unk, font);
+                nodeData.CreateNode(null, "<Unknown>", null, nodeData.ImgMap.ERROR, unk, font);
                 unk.codeNode.Level = level;
                 return unk.codeNode;
             }
@@ -506,25 +506,25 @@ namespace Main.Modules.Core
 
             string name = fr.entry.name;
             string tag = "";
-            int icon = 1;
+            int icon = nodeData.ImgMap.VAL;
 
             if (fr.entry.type == StackEntryType.THREAD_BLOCK) {
-                icon = 8;
+                icon = nodeData.ImgMap.THREAD;
                 hasGlobalRef = true;
                 tag = "THREAD_BLOCK (" + fr.entry.name + ")";
             } else if (fr.entry.type == StackEntryType.FUNCTION) {
-                icon = 2;
+                icon = nodeData.ImgMap.FUNCTION;
                 tag = "FUNCTION";
             } else if (fr.entry.type == StackEntryType.FUNCTION_BLOCK) {
-                icon = 2;
+                icon = nodeData.ImgMap.FB;
                 hasGlobalRef = true;
                 tag = "FUNCTION_BLOCK (" + fr.entry.name + ")";
             } else if (fr.entry.type == StackEntryType.ASYNC_FUNCTION_BLOCK) {
-                icon = 2;
+                icon = nodeData.ImgMap.FB;
                 hasGlobalRef = true;
                 tag = "FUNCTION_BLOCK ASYNC (" + fr.entry.name + ")";
             } else if(fr.entry.type == StackEntryType.PROGRAM) {
-                icon = 9;
+                icon = nodeData.ImgMap.PROGRAM;
                 hasGlobalRef = true;
                 tag = "PROGRAM";
             }
@@ -550,7 +550,7 @@ namespace Main.Modules.Core
             }
 
             if (fr.entry.VarInput.Count > 0 || fr.entry.VarAccess.Count > 0) {
-                nodeData input_sec = nodeData.CreateNode(null, "VAR_INPUT", null, 5,
+                nodeData input_sec = nodeData.CreateNode(null, "VAR_INPUT", null, nodeData.ImgMap.VAR_INPUT,
                     new nodeData(nodeData.nodeType.SECTOR, true), font);
 
                 foreach (var v in fr.entry.VarInput) {
@@ -571,7 +571,7 @@ namespace Main.Modules.Core
             }
 
             if (fr.entry.VarOutput.Count > 0) {
-                nodeData input_sec = nodeData.CreateNode(null, "VAR_OUTPUT", null, 6,
+                nodeData input_sec = nodeData.CreateNode(null, "VAR_OUTPUT", null, nodeData.ImgMap.VAR_OUTPUT,
                     new nodeData(nodeData.nodeType.SECTOR, true), font);
 
                 foreach (var v in fr.entry.VarOutput) {
@@ -585,7 +585,7 @@ namespace Main.Modules.Core
             }
 
             if (fr.entry.Var.Count > 0) {
-                nodeData input_sec = nodeData.CreateNode(null, "VAR", null, 7,
+                nodeData input_sec = nodeData.CreateNode(null, "VAR", null, nodeData.ImgMap.VAR,
                     new nodeData(nodeData.nodeType.SECTOR, true), font);
 
                 foreach (var v in fr.entry.Var) {

@@ -82,16 +82,16 @@ namespace Main.Modules.Core
                 Images = new Image[11];
 
 
-                LoadImage(0, dpi, global_overlay, Main.Properties.Resources.Task, Main.Properties.Resources.Task_32);
-                LoadImage(1, dpi, global_overlay, Main.Properties.Resources.Field, Main.Properties.Resources.Field_32);
-                LoadImage(2, dpi, global_overlay, Main.Properties.Resources.Function, Main.Properties.Resources.Function_32);
-                LoadImage(3, dpi, global_overlay, Main.Properties.Resources.Array, Main.Properties.Resources.Array_32);
-                LoadImage(4, dpi, global_overlay, Main.Properties.Resources.StructBlock, Main.Properties.Resources.StructBlock_32);
-                LoadImage(5, dpi, global_overlay, Main.Properties.Resources.VarInput, Main.Properties.Resources.VarInput_32);
-                LoadImage(6, dpi, global_overlay, Main.Properties.Resources.VarOutput, Main.Properties.Resources.VarOutput_32);
-                LoadImage(7, dpi, global_overlay, Main.Properties.Resources.Var, Main.Properties.Resources.Var_32);
-                LoadImage(8, dpi, global_overlay, Main.Properties.Resources.Thread, Main.Properties.Resources.Thread_32);
-                LoadImage(9, dpi, global_overlay, Main.Properties.Resources.Program, Main.Properties.Resources.Program_32);
+                LoadImage(TASK, dpi, global_overlay, Main.Properties.Resources.Task, Main.Properties.Resources.Task_32);
+                LoadImage(VAL, dpi, global_overlay, Main.Properties.Resources.Field, Main.Properties.Resources.Field_32);
+                LoadImage(FUNCTION, dpi, global_overlay, Main.Properties.Resources.Function, Main.Properties.Resources.Function_32);
+                LoadImage(ARRAY, dpi, global_overlay, Main.Properties.Resources.Array, Main.Properties.Resources.Array_32);
+                LoadImage(SB, dpi, global_overlay, Main.Properties.Resources.StructBlock, Main.Properties.Resources.StructBlock_32);
+                LoadImage(VAR_INPUT, dpi, global_overlay, Main.Properties.Resources.VarInput, Main.Properties.Resources.VarInput_32);
+                LoadImage(VAR_OUTPUT, dpi, global_overlay, Main.Properties.Resources.VarOutput, Main.Properties.Resources.VarOutput_32);
+                LoadImage(VAR, dpi, global_overlay, Main.Properties.Resources.Var, Main.Properties.Resources.Var_32);
+                LoadImage(THREAD, dpi, global_overlay, Main.Properties.Resources.Thread, Main.Properties.Resources.Thread_32);
+                LoadImage(PROGRAM, dpi, global_overlay, Main.Properties.Resources.Program, Main.Properties.Resources.Program_32);
                 LoadImage(ERROR, dpi, global_overlay, Main.Properties.Resources.Error, Main.Properties.Resources.Error_32);
                 global_overlay.Dispose();
             }
@@ -1311,7 +1311,7 @@ namespace Main.Modules.Core
 
         public static nodeData CreateVarNode(nodeData parent, vmapTask task, VmapVar var, uint offset, Font baseFont)
         {
-            int imgVal = 1;
+            int imgVal = ImgMap.VAL;
 
             if (var.Type == VarType.FUB)
             {
@@ -1557,7 +1557,7 @@ namespace Main.Modules.Core
                     {
                         if (var_input_node == null)
                         {
-                            var_input_node = CreateNode(parent, "VAR_INPUT", null, 5, new nodeData(nodeType.SECTOR), baseFont);
+                            var_input_node = CreateNode(parent, "VAR_INPUT", null, ImgMap.VAR_INPUT, new nodeData(nodeType.SECTOR), baseFont);
                         }
                         parentNode = var_input_node;
                     }
@@ -1568,7 +1568,7 @@ namespace Main.Modules.Core
                 {
                     if (var_output_node == null)
                     {
-                        var_output_node = CreateNode(parent, "VAR_OUTPUT", null, 6, new nodeData(nodeType.SECTOR), baseFont);
+                        var_output_node = CreateNode(parent, "VAR_OUTPUT", null, ImgMap.VAR_OUTPUT, new nodeData(nodeType.SECTOR), baseFont);
                     }
                     parentNode = var_output_node;
                 }
@@ -1576,7 +1576,7 @@ namespace Main.Modules.Core
                 {
                     if (var_node == null)
                     {
-                        var_node = CreateNode(parent, "VAR", null, 7, new nodeData(nodeType.SECTOR), baseFont);
+                        var_node = CreateNode(parent, "VAR", null, ImgMap.VAR, new nodeData(nodeType.SECTOR), baseFont);
                     }
                     parentNode = var_node;
                 }
@@ -1634,7 +1634,7 @@ namespace Main.Modules.Core
                 {
                     if (var_input_node == null)
                     {
-                        var_input_node = CreateNode(parent, "VAR_INPUT", null, 5, new nodeData(nodeType.SECTOR), baseFont);
+                        var_input_node = CreateNode(parent, "VAR_INPUT", null, ImgMap.VAR_INPUT, new nodeData(nodeType.SECTOR), baseFont);
                     }
                     parentNode = var_input_node;
                 }
@@ -1642,7 +1642,7 @@ namespace Main.Modules.Core
                 {
                     if (var_output_node == null)
                     {
-                        var_output_node = CreateNode(parent, "VAR_OUTPUT", null, 6, new nodeData(nodeData.nodeType.SECTOR), baseFont);
+                        var_output_node = CreateNode(parent, "VAR_OUTPUT", null, ImgMap.VAR_OUTPUT, new nodeData(nodeData.nodeType.SECTOR), baseFont);
                     }
                     parentNode = var_output_node;
                 }
@@ -1650,7 +1650,7 @@ namespace Main.Modules.Core
                 {
                     if (var_node == null)
                     {
-                        var_node = CreateNode(parent, "VAR", null, 7, new nodeData(nodeData.nodeType.SECTOR), baseFont);
+                        var_node = CreateNode(parent, "VAR", null, ImgMap.VAR, new nodeData(nodeData.nodeType.SECTOR), baseFont);
                     }
                     parentNode = var_node;
                 }
@@ -2651,7 +2651,7 @@ namespace Main.Modules.Core
 
             VmapVar var = vd.vmapVar;
 
-            int imgVal = 1;
+            int imgVal = ImgMap.VAL;
             if (var.Type == VarType.FUB)
             {
                 imgVal = ImgMap.FB;
