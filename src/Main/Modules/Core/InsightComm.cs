@@ -525,14 +525,14 @@ namespace Main.Modules.Core
 
 		class ReadRequest
 		{
-			byte command = 5;
+			byte command = (byte)IECommands.MSG_READ_ORD;
 			byte flag;
 			ushort count ;
 			MemoryStream ms;
 			public BinaryWriter Writer;
 			public ushort Count => count;
 
-			public ReadRequest() : this(5)
+			public ReadRequest() : this((byte)IECommands.MSG_READ_ORD)
 			{
 				
 			}
@@ -619,7 +619,7 @@ namespace Main.Modules.Core
 
 		public void StartThreadTransaction()
 		{
-			readThreadRequest = new ReadRequest(19);
+			readThreadRequest = new ReadRequest((byte)IECommands.MSG_THR_READ_STATUS);
 		}
 
 		public void PerformThreadTransaction()
@@ -698,7 +698,7 @@ namespace Main.Modules.Core
 				Console.WriteLine("Read Thread: {0:X4}, start {1}, count: {2}, size: {3}, Access: {4}", nd.Ref, start, elem_count, elem_size, nd.Access);
 				if (readThreadRequest == null)
 				{
-					readThreadRequest = new ReadRequest(19);
+					readThreadRequest = new ReadRequest((byte)IECommands.MSG_THR_READ_STATUS);
 					readThreadRequest.AddVar(task_id, nd.ThreadRef, nd.Ref, (ushort)flags, start, elem_count, elem_size);
 					PerformThreadTransaction();
 					return true;
@@ -707,7 +707,7 @@ namespace Main.Modules.Core
 				if (!readThreadRequest.AddVar(task_id, nd.ThreadRef, nd.Ref, (ushort)flags, start, elem_count, elem_size))
 				{
 					PerformThreadTransaction();
-					readThreadRequest = new ReadRequest(19);
+					readThreadRequest = new ReadRequest((byte)IECommands.MSG_THR_READ_STATUS);
 					readThreadRequest.AddVar(task_id, nd.ThreadRef, nd.Ref, (ushort)flags, start, elem_count, elem_size);
 				}
 				return true;

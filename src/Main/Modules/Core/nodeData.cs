@@ -1549,7 +1549,7 @@ namespace Main.Modules.Core
                 nodeData parentNode;
                 if ((var.scope & VmapScope.BITMASK) == VmapScope.INPUT)
                 {
-                    if (block.recid == 5)
+                    if (block.recid == (byte)VmpParse.VmapRec.STRUCT)
                     {
                         parentNode = parent;
                     }

@@ -286,7 +286,7 @@ namespace Main.Modules.Core
                     if (isBlock)
                     {
                         ReadVMap(rd, image, var.block);
-                        if (rd.PeekChar() != 0x07)
+                        if (rd.PeekChar() != (int)VmapRec.BLOCK_END)
                         {
                             Console.WriteLine("No end");
                             return;
