@@ -6,9 +6,9 @@ namespace Main.Data
 {
     public class IO_STAT
     {
-        public static readonly uint IO_STAT_NETDEL = (uint)1;
-        public static readonly uint IO_STAT_NETOFF = (uint)2;
-        public static readonly uint IO_STAT_DEVOFF = (uint)4;
+        public static readonly uint IO_STAT_NETDEL = 1;
+        public static readonly uint IO_STAT_NETOFF = 2;
+        public static readonly uint IO_STAT_DEVOFF = 4;
         public static readonly byte IO_STAT_AIN_OFFSET = 16;
         public static readonly byte IO_STAT_AOUT_OFFSET = 18;
         public static readonly byte IO_STAT_DIN_OFFSET = 20;

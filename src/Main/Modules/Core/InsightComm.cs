@@ -446,7 +446,7 @@ namespace Main.Modules.Core
 			{
 				byte[] data = new byte[20];
 				data[0] = (byte)IECommands.MSG_THR_STACK;
-				data[1] = (byte)0;
+				data[1] = 0;
 				BitConverter.GetBytes(node.task.task_ref).CopyTo(data, 2);
 				BitConverter.GetBytes(node.Ref).CopyTo(data, 4);
 				if (node.var.IsArray)

@@ -772,7 +772,7 @@ namespace Main.Modules.Core
             var appInfo = Main.Properties.MainForm.Instance.App;
             if (appInfo == null)
                 return MapState.MAP_NO_APP;
-            if (!map.app_name.Equals(appInfo.Name) || (uint)map.app_ver != appInfo.Version)
+            if (!map.app_name.Equals(appInfo.Name) || map.app_ver != appInfo.Version)
                 return MapState.MAP_WRONG_NAME_VER;
             if (!comm.CheckKeys(map.image_key))
                 return MapState.MAP_WRONG_KEY;

@@ -483,8 +483,7 @@ namespace Main.Modules.Core
         uint thr_ref;
 
          public void UpdateStack(uint var_ref, VarFlags flags,  int start_idx, uint size, byte[] data) {
-             uint ref_ = var_ref;
-             if(nodeData.FindVar(Vars, ref_, out nodeData var, out uint offset)) {
+             if(nodeData.FindVar(Vars, var_ref, out nodeData var, out uint offset)) {
                 nodeData.UpdateNode(var, flags, start_idx, size, offset, data);
              }
          }

@@ -113,13 +113,12 @@ namespace Main.Modules.Core
         /// </summary>
         protected override string GetSimpleString()
         {
-            ushort uValue = (ushort) Value;
-            return String.Format("{0,11:D} (0x{0:X4})", uValue);
+            return String.Format("{0,11:D} (0x{0:X4})", Value);
         }
 
         public override byte[] GetData()
         {
-            return BitConverter.GetBytes((ushort) Value);
+            return BitConverter.GetBytes(Value);
         }
 
         /// <summary>
@@ -261,7 +260,7 @@ namespace Main.Modules.Core
 
         public override byte[] GetData()
         {
-            return BitConverter.GetBytes((Int32)Value);
+            return BitConverter.GetBytes(Value);
         }
 
         protected override bool Parse(string text, int radix)
@@ -389,7 +388,7 @@ namespace Main.Modules.Core
 
         public override byte[] GetData()
         {
-            return BitConverter.GetBytes((UInt32) Value);
+            return BitConverter.GetBytes(Value);
         }
 
         protected override bool Parse(string text, int radix)

@@ -221,7 +221,7 @@ namespace Main.Modules.Core
         // The character of the byte, null for control codes
         public override string GetChar()
         {
-            byte b = (byte)Value;
+            byte b = Value;
             if (b < 0x20 || b == 0x7F) return null;
             return Encoding.Default.GetString(new byte[] { b });
         }

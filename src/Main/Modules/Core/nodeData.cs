@@ -102,7 +102,7 @@ namespace Main.Modules.Core
                 {
                     if (global)
                     {
-                        return ((Bitmap)GlobalImages[idx]);
+                        return GlobalImages[idx];
                     }
                     else
                     {
@@ -1241,7 +1241,7 @@ namespace Main.Modules.Core
 
             for (int i = 0; i < len; i++)
             {
-                nodeTitle = string.Format("{0,-" + (var.name.Length + maxIndex + 2) + "}", var.GetArrayElementName(var.name, (uint)start + (uint)i));
+                nodeTitle = string.Format("{0,-" + (var.name.Length + maxIndex + 2) + "}", var.GetArrayElementName(var.name, start + (uint)i));
                 nodeData newNode = new nodeData(subArray, nodeType.VAR, task, fr, var, i, newVarRef);
                 newNode.Access = access;
                 if (newNode.DynamicNode && var.Type.Flags.HasFlag(VarType.VarFlags.BLOCK) && nodeRef != null)
@@ -1858,7 +1858,7 @@ namespace Main.Modules.Core
                 {
                     if (nd.var.Type.Flags.HasFlag(VarType.VarFlags.ARRAY_RW))
                     {
-                        UpdateNodeData(nd, data, (int)0, (int)offset, elem_size, flags);
+                        UpdateNodeData(nd, data, 0, (int)offset, elem_size, flags);
                         int arr_start = (int)(offset / nd.var.size);
                         for (int i = 0; i + arr_start <= (nd.var.arr_high - nd.var.arr_low) && i < (data.Length / nd.var.size); i++)
                         {
@@ -1877,7 +1877,7 @@ namespace Main.Modules.Core
                 }
                 else
                 {
-                    UpdateNodeData(nd, data, (int)0, (int)offset, elem_size, flags);
+                    UpdateNodeData(nd, data, 0, (int)offset, elem_size, flags);
                     OnNodeUpdated(nd);
                     if (nd.var.IsArray)
                     {
@@ -2129,7 +2129,7 @@ namespace Main.Modules.Core
                     {
                         if (ar.var.Type.Flags.HasFlag(VarType.VarFlags.ARRAY_RW))
                         {
-                            ieData.WriteVar(ar, (int)nd.AccessOffset, 0, nd.arr_high - nd.arr_low + (uint)1, ar.var.size, data);
+                            ieData.WriteVar(ar, nd.AccessOffset, 0, nd.arr_high - nd.arr_low + 1, ar.var.size, data);
                             nd.Written();
                         }
                     }
@@ -2157,7 +2157,7 @@ namespace Main.Modules.Core
                             if (nd.var.Type.Flags.HasFlag(VarType.VarFlags.ARRAY_RW))
                             {
                                 byte[] data = nd.Data.GetData();
-                                ieData.WriteVar(nd, 0, 0, nd.arr_high - nd.arr_low + (uint)1, nd.var.size, data);
+                                ieData.WriteVar(nd, 0, 0, nd.arr_high - nd.arr_low + 1, nd.var.size, data);
                                 nd.Written();
                             }
                             else

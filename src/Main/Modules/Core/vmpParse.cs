@@ -273,14 +273,9 @@ namespace Main.Modules.Core
                             Console.WriteLine("No block");
                             return;
                         }
-                        var block_name = var.block.tname;
                         if (type == FUB && var.block.recid == (byte)VmapRec.ASYNC_FUB)
                             type = ASYNC_FUB;
                         var.Type = type;
-                    }
-                    else
-                    {
-                        string type_name = type.name;
                     }
 
                     if (isBlock)
