@@ -469,11 +469,10 @@ namespace Main.Modules.Core
 		{
 			if (DeviceComm.Instance.DeviceConnected && val != null)
 			{
-				byte num_vars = 0;
-				int p = 0;
+				byte flag = 0;
 				byte[] data = new byte[28 + val.Length];
 				data[0] = (byte)IECommands.MSG_WRITE_ORD;
-				data[1] = num_vars;
+				data[1] = flag;
 				BitConverter.GetBytes((ushort)1).CopyTo(data, 2);
 				BitConverter.GetBytes(task_id).CopyTo(data, 4);
 				BitConverter.GetBytes(flags).CopyTo(data, 6);
@@ -483,7 +482,7 @@ namespace Main.Modules.Core
 				BitConverter.GetBytes(elem_count).CopyTo(data, 20);
 				BitConverter.GetBytes(elem_size).CopyTo(data, 24);
 				
-				Array.Copy(val, 0, data, 28+p, val.Length);
+				Array.Copy(val, 0, data, 28, val.Length);
 
 				DeviceComm.Instance.SendData(TOPIC_INSIGHT, data);
 			}

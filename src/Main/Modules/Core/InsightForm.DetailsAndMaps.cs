@@ -112,7 +112,7 @@ namespace Main.Modules.Core
                         {
                             if (nd.Data is ArrayData && nd.Data.Valid)
                             {
-                                if (nd.@var.IsArray2D && (1 + nd.@var.arr_high2 - nd.@var.arr_low2) > 64)
+                                if (nd.var.IsArray2D && (1 + nd.var.arr_high2 - nd.var.arr_low2) > 64)
                                 {
                                     arrayTabs.Visible = false;
                                 }
@@ -240,10 +240,10 @@ namespace Main.Modules.Core
                     varName.Text = nd.Name;
                     varType.Text = "";
                     if (nd.StackFrame != null) {
-                        string test = "EIP @ 0x" + nd.StackFrame.EIP.ToString("x4");
+                        string eip = "EIP @ 0x" + nd.StackFrame.EIP.ToString("x4");
                         if (nd.StackFrame.entry != null)
-                            test += " in " + nd.StackFrame.entry.ToString();
-                        varEip.Text = String.Format(test);
+                            eip += " in " + nd.StackFrame.entry.ToString();
+                        varEip.Text = String.Format(eip);
                         if (nd.GlobalRef != null && nd.GlobalRef.IsThread) {
                             var thr_dt = nd.GlobalRef.Data as ThreadData;
                             if (thr_dt != null) {
@@ -656,7 +656,7 @@ namespace Main.Modules.Core
                 threadList.Items.Add(new ThreadListState(task.taskNode));
                 foreach (nodeData nd in task.Threads.Values)
                 {
-                    if (nd.@var != null)
+                    if (nd.var != null)
                     {
                         if (nd.ThreadListState == null)
                             nd.ThreadListState = new ThreadListState(nd);
@@ -1002,8 +1002,8 @@ namespace Main.Modules.Core
 
         private void showEditDialog(nodeData nd)
         {
-            if (nd.type != nodeData.nodeType.VAR || !nd.@var.Type.Flags.HasFlag(VarType.VarFlags.WRITEABLE)) return;
-            if (nd.@var.IsArray && nd.index < 0) return;
+            if (nd.type != nodeData.nodeType.VAR || !nd.var.Type.Flags.HasFlag(VarType.VarFlags.WRITEABLE)) return;
+            if (nd.var.IsArray && nd.index < 0) return;
             if (VarEditDialog.Dlg.Show(nd.GetCompactTitle() ?? "", nd.Data, this) == DialogResult.OK)
             {
                 Console.WriteLine("Save data: {0}", nd.Data.SimpleString());

@@ -84,7 +84,7 @@ namespace Main.Modules.Core
 						nodeData nd = n.Node;
 						ThreadData td = nd.Data as ThreadData;
 
-						if (nd.@var != null && td != null)
+						if (nd.var != null && td != null)
 						{
 							collapseAllToolStripMenuItem.Enabled = CanCollapse(nd);
 							UpdateThreadCtxMenu(td);
@@ -143,7 +143,7 @@ namespace Main.Modules.Core
 
 		private void getThreadStatusToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			if (mouseNode != null && mouseNode.@var != null && mouseNode.IsThread)
+			if (mouseNode != null && mouseNode.var != null && mouseNode.IsThread)
 			{
 				ReadThread(mouseNode);
 			}
@@ -151,7 +151,7 @@ namespace Main.Modules.Core
 
 		private void startThreadToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			if (mouseNode != null && mouseNode.@var != null && mouseNode.IsThread)
+			if (mouseNode != null && mouseNode.var != null && mouseNode.IsThread)
 			{
 				comm.SendIEStartStopThread(mouseNode, true);
 			}
@@ -159,7 +159,7 @@ namespace Main.Modules.Core
 
 		private void stopThreadToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			if (mouseNode != null && mouseNode.@var != null && mouseNode.IsThread)
+			if (mouseNode != null && mouseNode.var != null && mouseNode.IsThread)
 			{
 				comm.SendIEStartStopThread(mouseNode, false);
 			}
@@ -167,7 +167,7 @@ namespace Main.Modules.Core
 
 		private void getStackToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			if (mouseNode != null && mouseNode.@var != null && mouseNode.IsThread)
+			if (mouseNode != null && mouseNode.var != null && mouseNode.IsThread)
 			{
 				comm.SendIEThreadGetStack(mouseNode);
 			}
@@ -175,7 +175,7 @@ namespace Main.Modules.Core
 
 		private void showThreadToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			if (mouseNode != null && mouseNode.@var != null && mouseNode.IsThread && mouseNode.ThreadListState != null)
+			if (mouseNode != null && mouseNode.var != null && mouseNode.IsThread && mouseNode.ThreadListState != null)
 			{
 				this.threadList.SelectedItem = mouseNode.ThreadListState;
 				ShowThread(mouseNode);
@@ -192,7 +192,7 @@ namespace Main.Modules.Core
 
 		private void editValueToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			if (mouseNode != null && mouseNode.@var != null && !mouseNode.IsThread && mouseNode.CanDirectEdit)
+			if (mouseNode != null && mouseNode.var != null && !mouseNode.IsThread && mouseNode.CanDirectEdit)
 			{
 				showEditDialog(mouseNode);
 			}
@@ -253,9 +253,9 @@ namespace Main.Modules.Core
 
 		private void editToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			if (currentNode != null && currentNode.CanDirectEdit && currentNode.type == nodeData.nodeType.VAR && currentNode.@var.Type.Flags.HasFlag(VarType.VarFlags.WRITEABLE))
+			if (currentNode != null && currentNode.CanDirectEdit && currentNode.type == nodeData.nodeType.VAR && currentNode.var.Type.Flags.HasFlag(VarType.VarFlags.WRITEABLE))
 			{
-				if (currentNode.@var.IsArray && currentNode.index < 0) return;
+				if (currentNode.var.IsArray && currentNode.index < 0) return;
 
 				showEditDialog(currentNode);
 			}
@@ -448,7 +448,7 @@ namespace Main.Modules.Core
 		{
 			Console.WriteLine("Read thread {0}", nd.ToString());
 
-			if (nd.@var == null)
+			if (nd.var == null)
 			{
 				if (nd.type == nodeData.nodeType.PROGRAM)
 				{
@@ -457,21 +457,21 @@ namespace Main.Modules.Core
 			}
 			else
 			{
-				if (nd.@var.IsArray && nd.index < 0)
+				if (nd.var.IsArray && nd.index < 0)
 				{
-					for (int i = 0; i < (nd.@var.arr_high - nd.@var.arr_low + 1); i++)
+					for (int i = 0; i < (nd.var.arr_high - nd.var.arr_low + 1); i++)
 					{
-						ieData.ReadThread(nd, i, 1, nd.@var.size);
+						ieData.ReadThread(nd, i, 1, nd.var.size);
 					}
 				}
-				else if (nd.@var.IsArray)
+				else if (nd.var.IsArray)
 				{
-					Console.WriteLine("Read thread arr {2}: {0}: {1}", (int)nd.index, nd.@var.size, nd.Ref);
-					ieData.ReadThread(nd, (int)nd.index, 1, nd.@var.size);
+					Console.WriteLine("Read thread arr {2}: {0}: {1}", (int)nd.index, nd.var.size, nd.Ref);
+					ieData.ReadThread(nd, (int)nd.index, 1, nd.var.size);
 				}
 				else
 				{
-					ieData.ReadThread(nd, 0, 0, nd.@var.size);
+					ieData.ReadThread(nd, 0, 0, nd.var.size);
 				}
 			}
 		}
@@ -504,9 +504,9 @@ namespace Main.Modules.Core
 			{
 				nodeData rn = nd.AccessRef;
 
-				if (nd.@var != null && nd.@var.size > 0 && nd.AccessOffset > 0 && rn.Elements != null)
+				if (nd.var != null && nd.var.size > 0 && nd.AccessOffset > 0 && rn.Elements != null)
 				{
-					int arrayElem = nd.AccessOffset / nd.@var.size;
+					int arrayElem = nd.AccessOffset / nd.var.size;
 					nodeData elem;
 					if (rn.Elements.TryGetValue(arrayElem, out elem))
 						rn = elem;

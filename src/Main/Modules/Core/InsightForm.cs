@@ -256,7 +256,7 @@ namespace Main.Modules.Core
             }
         }
 
-        private void IeData_StackUpdate(ushort task_id, uint dseg_ref, int start_idx, uint thr_ref, List<(uint file_ref, uint thr_stack)> stack)
+        private void IeData_StackUpdate(ushort task_id, uint dseg_ref, int start_idx, uint thr_ref, List<(uint, uint)> stack)
         {
             if (InvokeRequired)
             {

@@ -570,31 +570,31 @@ namespace Main.Modules.Core
             }
 
             if (fr.entry.VarOutput.Count > 0) {
-                nodeData input_sec = nodeData.CreateNode(null, "VAR_OUTPUT", null, nodeData.ImgMap.VAR_OUTPUT,
+                nodeData output_sec = nodeData.CreateNode(null, "VAR_OUTPUT", null, nodeData.ImgMap.VAR_OUTPUT,
                     new nodeData(nodeData.nodeType.SECTOR, true), font);
 
                 foreach (var v in fr.entry.VarOutput) {
-                    var nodeVar = nodeData.CreateDynVarNode(input_sec, task, fr, v, font);
+                    var nodeVar = nodeData.CreateDynVarNode(output_sec, task, fr, v, font);
 
-                    input_sec.codeNode.Nodes.Add(nodeVar.codeNode);
+                    output_sec.codeNode.Nodes.Add(nodeVar.codeNode);
                     td.AddVars(nodeVar);
                 }
 
-                node.codeNode.Nodes.Add(input_sec.codeNode);
+                node.codeNode.Nodes.Add(output_sec.codeNode);
             }
 
             if (fr.entry.Var.Count > 0) {
-                nodeData input_sec = nodeData.CreateNode(null, "VAR", null, nodeData.ImgMap.VAR,
+                nodeData var_sec = nodeData.CreateNode(null, "VAR", null, nodeData.ImgMap.VAR,
                     new nodeData(nodeData.nodeType.SECTOR, true), font);
 
                 foreach (var v in fr.entry.Var) {
-                    var nodeVar = nodeData.CreateDynVarNode(input_sec, task, fr, v, font);
+                    var nodeVar = nodeData.CreateDynVarNode(var_sec, task, fr, v, font);
 
-                    input_sec.codeNode.Nodes.Add(nodeVar.codeNode);
+                    var_sec.codeNode.Nodes.Add(nodeVar.codeNode);
                     td.AddVars(nodeVar);
                 }
 
-                node.codeNode.Nodes.Add(input_sec.codeNode);
+                node.codeNode.Nodes.Add(var_sec.codeNode);
             }
 
             return node.codeNode;

@@ -981,7 +981,7 @@ namespace Main.Modules.Core
                 // the system ANSI code page on .NET Framework, and strips trailing NUL characters.
                 // The size and dest_offset arguments are not used.
                 string s = Encoding.Default.GetString(data, offset, data.Length - offset).TrimEnd('\0');
-                bool x = s != Value;
+                bool result = s != Value;
                 Value = s;
                 // The flag is re-evaluated on every read, so a later valid read clears the
                 // warning.
@@ -991,7 +991,7 @@ namespace Main.Modules.Core
                 }
                 else invalid = false;
                 Valid = true;
-                return x;
+                return result;
             }
             catch
             {

@@ -500,10 +500,10 @@ namespace Main.Modules.Core
             foreach (vmapTask task in tasks)
             {
                 task.entries = new List<stackEntry>();
-                string vpxname = task.img.vpxname.ToLower().Replace(".vpx", ".lst");
-                vpxname = Path.Combine(Path.GetDirectoryName(basePath), vpxname);
+                string lstPath = task.img.vpxname.ToLower().Replace(".vpx", ".lst");
+                lstPath = Path.Combine(Path.GetDirectoryName(basePath), lstPath);
 
-                ParseList(task.entries, vpxname);
+                ParseList(task.entries, lstPath);
 
                 foreach (stackEntry stack in task.entries)
                 {
