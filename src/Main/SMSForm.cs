@@ -110,7 +110,7 @@ namespace Main
         this.GsmMode &= ~mode;
       this.SendMode();
       if ((mode & SMSForm.GSMModeEnum.GSM_VSMS_MODE_INST) != 0)
-        this.VirtualEnabledSet((uint) mode & 48U /*0x30*/, state);
+        this.VirtualEnabledSet((uint) mode & (uint) SMSForm.GSMModeEnum.GSM_VSMS_MODE_INST, state);
       this.UpdateStatus();
     }
 
@@ -118,17 +118,17 @@ namespace Main
     {
       if (!DeviceComm.Instance.DeviceConnected)
         return;
-      byte[] numArray = new byte[5];
-      numArray[0] = (byte) 2;
-      BitConverter.GetBytes((uint) this.GsmMode).CopyTo((Array) numArray, 1);
-      DeviceComm.Instance.SendData(this.TOPIC_VSMS, numArray);
+      byte[] pack = new byte[5];
+      pack[0] = (byte) SMSForm.SMSCommands.MSG_MODE;
+      BitConverter.GetBytes((uint) this.GsmMode).CopyTo(pack, 1);
+      DeviceComm.Instance.SendData(this.TOPIC_VSMS, pack);
     }
 
     private void UpdateStatus()
     {
       if (this.InvokeRequired)
       {
-        ((Control) this).BeginInvoke((Delegate) (Action) (() => this.UpdateStatus()));
+        this.BeginInvoke((Action) (() => this.UpdateStatus()));
       }
       else
       {
@@ -149,14 +149,14 @@ namespace Main
       byte[] bytes = Encoding.ASCII.GetBytes(number);
       if (bytes.Length > 20)
         return;
-      byte[] numArray = new byte[5 + (int) len + 21];
-      numArray[0] = (byte) 3;
-      numArray[1] = (byte) type;
-      BitConverter.GetBytes(len).CopyTo((Array) numArray, 2);
-      msgData.CopyTo((Array) numArray, 4);
-      bytes.CopyTo((Array) numArray, 4 + (int) len);
-      numArray[4 + (int) len + 20] = (byte) 0;
-      DeviceComm.Instance.SendData(this.TOPIC_VSMS, numArray);
+      byte[] pack = new byte[5 + len + 21];
+      pack[0] = (byte) SMSForm.SMSCommands.MSG_DATA_RX;
+      pack[1] = (byte) type;
+      BitConverter.GetBytes(len).CopyTo(pack, 2);
+      msgData.CopyTo(pack, 4);
+      bytes.CopyTo(pack, 4 + len);
+      pack[4 + len + 20] = 0;
+      DeviceComm.Instance.SendData(this.TOPIC_VSMS, pack);
     }
 
     private void AddMessage(bool rec, byte msgType, ushort size, byte[] msgData, string phone)
@@ -174,10 +174,10 @@ namespace Main
         le.Message = $"Sent to {phone}: ";
         le.Dir = Log.LogDir.TX;
       }
-      if (msgType == 0)
+      if (msgType == (byte) SMSForm.VSMSType.GSM_VSMS_TYPE_SMS)
       {
         int length;
-        for (length = 0; length < size && msgData[length] != (byte) 0; ++length)
+        for (length = 0; length < size && msgData[length] != 0; ++length)
           ;
         le.SetRawData(msgData, length);
         smsData.Text = Encoding.Default.GetString(msgData, 0, length);
@@ -186,7 +186,7 @@ namespace Main
       else
       {
         le.Flags |= 1U /*0x01*/;
-        le.Message += $"PDU: {size} bytes: [{BitConverter.ToString(msgData, 0, (int) size)}]";
+        le.Message += $"PDU: {size} bytes: [{BitConverter.ToString(msgData, 0, size)}]";
         le.SetRawData(msgData);
       }
       le.Prefix = this.NAME;
@@ -201,46 +201,46 @@ namespace Main
 
     private void VSMSHandler(string topic, byte[] data, object userdata)
     {
-      using (BinaryReader reader = new BinaryReader((Stream) new MemoryStream(data)))
+      using (BinaryReader reader = new BinaryReader(new MemoryStream(data)))
       {
         try
         {
           switch (reader.ReadByte())
           {
-            case 1:
-              uint num1 = reader.ReadUInt32();
-              this.BeginInvoke((Delegate) (Action) (() => this.UpdateFeatures()));
+            case (byte) SMSForm.SMSCommands.MSG_INFO:
+              uint flags = reader.ReadUInt32();
+              this.BeginInvoke((Action) (() => this.UpdateFeatures()));
               if (this.logControl1.LogEnabled)
               {
                 Log.LogEntry le = new Log.LogEntry();
-                le.Message = $"GSM VSMS Info: {num1}";
+                le.Message = $"GSM VSMS Info: {flags}";
                 le.Prefix = this.NAME;
                 le.Time = DateTime.Now;
                 this.logger.Add(le);
                 return;
               }
               break;
-            case 3:
+            case (byte) SMSForm.SMSCommands.MSG_DATA_RX:
               byte msgType1 = reader.ReadByte();
               ushort size1 = reader.ReadUInt16();
-              byte[] msgData1 = reader.ReadBytes((int) size1);
+              byte[] msgData1 = reader.ReadBytes(size1);
               string phone1 = DeviceComm.ReadString(reader);
               this.AddMessage(true, msgType1, size1, msgData1, phone1);
               break;
-            case 4:
+            case (byte) SMSForm.SMSCommands.MSG_DATA_TX:
               byte msgType2 = reader.ReadByte();
               ushort size2 = reader.ReadUInt16();
-              byte[] msgData2 = reader.ReadBytes((int) size2);
+              byte[] msgData2 = reader.ReadBytes(size2);
               string phone2 = DeviceComm.ReadString(reader);
               this.AddMessage(false, msgType2, size2, msgData2, phone2);
               break;
-            case 5:
-              byte num2 = reader.ReadByte();
-              uint num3 = reader.ReadUInt32();
+            case (byte) SMSForm.SMSCommands.MSG_REPLY:
+              byte status = reader.ReadByte();
+              uint success = reader.ReadUInt32();
               if (this.logControl1.LogEnabled)
               {
                 Log.LogEntry le = new Log.LogEntry();
-                le.Message = $"SMS Handled: {(num3 == 0U ? "✔" : "❌")}";
+                le.Message = $"SMS Handled: {(success == 0U ? "✔" : "❌")}";
                 le.Prefix = this.NAME;
                 le.Time = DateTime.Now;
                 this.logger.Add(le);
@@ -342,7 +342,7 @@ namespace Main
     private void smsLogList_ShowEntry(object sender, Log.LogEntry le)
     {
       this.showPduForm.PDU = le;
-      this.showPduForm.ShowDialog((IWin32Window) this);
+      this.showPduForm.ShowDialog(this);
     }
 
     protected override void Dispose(bool disposing)
@@ -382,7 +382,7 @@ namespace Main
       this.messageControl1.Name = "messageControl1";
       this.messageControl1.PacketName = "Message";
       this.messageControl1.PeriodScale = 4;
-      this.messageControl1.SaveFile = (string) null;
+      this.messageControl1.SaveFile = null;
       this.messageControl1.ShowBroadcast = false;
       this.messageControl1.ShowCanLegacyFiles = false;
       this.messageControl1.ShowFrom = false;
@@ -420,7 +420,7 @@ namespace Main
       this.logControl1.ShowEntry += new StringList.ShowEventHandler(this.logControl1_ShowEntry);
       this.logControl1.LogEnabledChanged += new Action(this.logControl1_LogEnabledChanged);
       this.statusPanel.AutoSize = true;
-      this.statusPanel.Controls.Add((Control) this.smsVirtSend);
+      this.statusPanel.Controls.Add(this.smsVirtSend);
       this.statusPanel.Dock = DockStyle.Fill;
       this.statusPanel.Location = new Point(2, 239);
       this.statusPanel.Margin = new Padding(2);
@@ -441,14 +441,14 @@ namespace Main
       this.tableLayoutPanel1.AutoSizeMode = AutoSizeMode.GrowAndShrink;
       this.tableLayoutPanel1.ColumnCount = 1;
       this.tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
-      this.tableLayoutPanel1.Controls.Add((Control) this.sendCollapse, 0, 0);
-      this.tableLayoutPanel1.Controls.Add((Control) this.smsVirtRec, 0, 1);
-      this.tableLayoutPanel1.Controls.Add((Control) this.messageControl1, 0, 2);
-      this.tableLayoutPanel1.Controls.Add((Control) this.monitorCollapse, 0, 3);
-      this.tableLayoutPanel1.Controls.Add((Control) this.statusPanel, 0, 4);
-      this.tableLayoutPanel1.Controls.Add((Control) this.panel1, 0, 5);
-      this.tableLayoutPanel1.Controls.Add((Control) this.logCollapse, 0, 6);
-      this.tableLayoutPanel1.Controls.Add((Control) this.logControl1, 0, 7);
+      this.tableLayoutPanel1.Controls.Add(this.sendCollapse, 0, 0);
+      this.tableLayoutPanel1.Controls.Add(this.smsVirtRec, 0, 1);
+      this.tableLayoutPanel1.Controls.Add(this.messageControl1, 0, 2);
+      this.tableLayoutPanel1.Controls.Add(this.monitorCollapse, 0, 3);
+      this.tableLayoutPanel1.Controls.Add(this.statusPanel, 0, 4);
+      this.tableLayoutPanel1.Controls.Add(this.panel1, 0, 5);
+      this.tableLayoutPanel1.Controls.Add(this.logCollapse, 0, 6);
+      this.tableLayoutPanel1.Controls.Add(this.logControl1, 0, 7);
       this.tableLayoutPanel1.Dock = DockStyle.Fill;
       this.tableLayoutPanel1.Location = new Point(0, 23);
       this.tableLayoutPanel1.Name = "tableLayoutPanel1";
@@ -485,7 +485,7 @@ namespace Main
       this.monitorCollapse.UseVisualStyleBackColor = true;
       this.monitorCollapse.FlexibleChanged += new EventHandler(this.sendCollapse_FlexibleChanged);
       this.panel1.AutoSize = true;
-      this.panel1.Controls.Add((Control) this.smsLogList);
+      this.panel1.Controls.Add(this.smsLogList);
       this.panel1.Dock = DockStyle.Fill;
       this.panel1.Location = new Point(3, 269);
       this.panel1.MinimumSize = new Size(40, 40);
@@ -519,14 +519,14 @@ namespace Main
       this.AutoScaleMode = AutoScaleMode.Font;
       this.AutoSize = true;
       this.ClientSize = new Size(409, 554);
-      this.Controls.Add((Control) this.tableLayoutPanel1);
+      this.Controls.Add(this.tableLayoutPanel1);
       this.Location = new Point(0, 0);
       this.Margin = new Padding(5);
       this.Name = nameof (SMSForm);
       this.Text = "SMS";
       this.TopicId = "110000";
       this.VisibleChanged += new EventHandler(this.GsmForm_VisibleChanged);
-      this.Controls.SetChildIndex((Control) this.tableLayoutPanel1, 0);
+      this.Controls.SetChildIndex(this.tableLayoutPanel1, 0);
       this.statusPanel.ResumeLayout(false);
       this.statusPanel.PerformLayout();
       this.tableLayoutPanel1.ResumeLayout(false);
