@@ -53,7 +53,7 @@ namespace Main
         if ((le.Flags & 1U) == 0U)
           this.viewString = this.viewString + "\"" + SmsLogItem.FormatSingleLine(this.sms.Text) + "\"";
         else
-          this.viewString += string.Format("{0} bytes: [{1}]", (object) le.RawData.Length, (object) BitConverter.ToString(le.RawData));
+          this.viewString += string.Format("{0} bytes: [{1}]", le.RawData.Length, BitConverter.ToString(le.RawData));
       }
       else
         this.viewString = le.ToString();
@@ -67,8 +67,8 @@ namespace Main
       int offsetX)
     {
       if (this.width < 0)
-        this.width = (int) ((double) g.MeasureString(this.viewString, font).Width + 0.5) + 5;
-      g.DrawString(this.viewString, font, brush, (float) (itemRect.Left + 5 - offsetX), (float) itemRect.Top);
+        this.width = (int) (g.MeasureString(this.viewString, font).Width + 0.5) + DRAW_OFFSET;
+      g.DrawString(this.viewString, font, brush, itemRect.Left + DRAW_OFFSET - offsetX, itemRect.Top);
       return this.width;
     }
   }

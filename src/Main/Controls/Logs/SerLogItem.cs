@@ -14,9 +14,9 @@ namespace Main.Controls.Logs
         {
             if (this.width < 0)
             {
-                this.width = (int)(g.MeasureString(this.trimmed_str, font).Width + 0.5) + 5;
+                this.width = (int)(g.MeasureString(this.trimmed_str, font).Width + 0.5) + DRAW_OFFSET;
             }
-            g.DrawString(this.trimmed_str, font, brush, itemRect.Left + 5 - offsetX, itemRect.Top);
+            g.DrawString(this.trimmed_str, font, brush, itemRect.Left + DRAW_OFFSET - offsetX, itemRect.Top);
             return this.width;
         }
         public override string ToString()
