@@ -237,7 +237,7 @@ namespace Main
         messageControl1.EnableSending(false);
         this.ModuleStatus = ModuleStatusEnum.None;
       }
-      VirtualEnabledSet(48, (uint)Port.Mode);
+      VirtualEnabledSet((uint)CanPort.PortMode.CAN_ENABLED_INST, (uint)Port.Mode);
     }
 
     private void SerForm_Load(object sender, EventArgs e)

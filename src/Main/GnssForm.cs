@@ -252,7 +252,7 @@ namespace Main
             if (GnssTypes.HasFlag(GnssType.GNSS_TYPE_GPS))
             {
                 inView += gpsSats.Type.InView;
-                if (fix > 1) used += gpsSats.Type.InUse;
+                if (fix > GPS_NO_FIX) used += gpsSats.Type.InUse;
             }
             if (sbasEnabled && sbasFix)
             {
@@ -261,16 +261,16 @@ namespace Main
             if (GnssTypes.HasFlag(GnssType.GNSS_TYPE_GLONASS))
             { 
                 inView += glonassSats.Type.InView;
-                if (fix > 1) used += glonassSats.Type.InUse;
+                if (fix > GPS_NO_FIX) used += glonassSats.Type.InUse;
             }
             if (GnssTypes.HasFlag(GnssType.GNSS_TYPE_GALILEO))
             {
                 inView += galileoSats.Type.InView;
-                if (fix > 1) used += galileoSats.Type.InUse;
+                if (fix > GPS_NO_FIX) used += galileoSats.Type.InUse;
             }
             if (GnssTypes.HasFlag(GnssType.GNSS_TYPE_BEIDOU)) {
                 inView += beidouSats.Type.InView;
-                if (fix > 1) used += beidouSats.Type.InUse;
+                if (fix > GPS_NO_FIX) used += beidouSats.Type.InUse;
             }
 
             inViewLabel.Text = inView.ToString();

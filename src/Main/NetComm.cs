@@ -432,7 +432,7 @@ namespace Main {
             internal void PortHandler(string topic, byte[] data, object userdata) {
                 using (BinaryReader br = new BinaryReader(new MemoryStream(data))) {
                     switch (br.ReadByte()) {
-                        case 1: // Port Features
+                        case (byte)NetCommands.MSG_INFO: // Port Features
                             Features = (IfaceFeatures)br.ReadUInt32();
                             if ((Features & IfaceFeatures.IFACE_FLAG_AWAILABLE) != 0) {
                                 form.SetEnabled(true);

@@ -184,7 +184,7 @@ namespace Main
                 {
                     updateStatus();
 
-                    VirtualEnabledSet(112u, (uint)Port.Mode);
+                    VirtualEnabledSet((uint)SerPort.PortMode.INST, (uint)Port.Mode);
                 }
             }
         }
@@ -367,7 +367,7 @@ namespace Main
         private void virtTx_CheckedChanged(object sender, EventArgs e)
         {
             Port.SetMode(SerPort.PortMode.INST_TX, virtTx.Checked);
-            VirtualEnabledSet(112u, (uint)Port.Mode);
+            VirtualEnabledSet((uint)SerPort.PortMode.INST, (uint)Port.Mode);
 
         }
 

@@ -25,7 +25,7 @@ namespace Main {
 
         private readonly DeviceComm comm;
 
-        private readonly string TOPIC_PWR = "/USB";
+        private readonly string TOPIC_USB = "/USB";
         private readonly string NAME = "usb";
 
         private readonly char[] split_vals = new char[] { '/', '.' };
@@ -182,7 +182,7 @@ namespace Main {
             comm.ConnectedChanged += ConnectionChanged;
             comm.DeviceConnectedChanged += DeviceConnectionChanged;
 
-            comm.RegisterModule(TOPIC_PWR, UsbHandler, null);
+            comm.RegisterModule(TOPIC_USB, UsbHandler, null);
 
             logger = Log.Instance;
             logger.AddLogHandler(NAME, logControl1.Log);
@@ -274,7 +274,7 @@ namespace Main {
                 buffer[0] = (byte)UsbCommands.MSG_MODE;
                 buffer[1] = (byte)(enable ? 1 : 0);
 
-                DeviceComm.Instance.SendData(TOPIC_PWR, buffer);
+                DeviceComm.Instance.SendData(TOPIC_USB, buffer);
             }
         }
 
