@@ -192,7 +192,6 @@ namespace Main
         {
             if (this.IsDisposed) return;
             UpdateConnected();
-            bool conn = comm.Connected;
         }
 
         private void DeviceConnectionChanged(object sender, EventArgs e)
@@ -493,7 +492,7 @@ namespace Main
             {
                 try
                 {
-                    byte msg = (byte)br.ReadByte();
+                    byte msg = br.ReadByte();
                     switch (msg)
                     {
        

@@ -298,7 +298,6 @@ namespace Main
         {
             if (IsDisposed) return;
             UpdateConnected();
-            var x = comm.Connected;
         }
 
         private void DeviceConnectionChanged(object sender, EventArgs e)
@@ -352,7 +351,7 @@ namespace Main
             if(state)
                 GnssMode |= mode;
             else
-                GnssMode = (GnssModeEnum)(GnssMode & ~mode);
+                GnssMode = GnssMode & ~mode;
 
             SendMode();
             UpdateStatus();
@@ -634,7 +633,7 @@ namespace Main
                             var freq = (GnssFreq)r.ReadByte();
                             var sbasByte = r.ReadByte();
                             var threshold = (GnssThreshold)r.ReadByte();
-                            GnssPower = powerMode != 0;
+                            GnssPower = powerMode != GnssPowerState.GNSS_POWER_OFF;
                             GnssPowerLp = powerMode == GnssPowerState.GNSS_POWER_LP;
                             Freq = freq;
                             GnssTypes = types;

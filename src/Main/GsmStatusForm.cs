@@ -449,7 +449,7 @@ namespace Main
 				status = ((ComboData)statusVal.SelectedItem).Ord;
 			}
 
-			comm.SendNetStatus(lac, cell, plmn, (byte)act, (byte)status);
+			comm.SendNetStatus(lac, cell, plmn, act, status);
 		}
 
 		void SendSignal()

@@ -496,7 +496,7 @@ namespace Main {
                 if (state) {
                     VirtState |= flag;
                 } else {
-                    VirtState &= (IfaceState)~flag;
+                    VirtState &= ~flag;
                 }
             }
             public void SendState() {

@@ -213,7 +213,7 @@ namespace Main
         {
             if (Port.Status.HasFlag(SerPort.PortStatus.OPEN))
             {
-                string tmp2 = "";
+                string flow = "";
                 detailsLabel.Text = string.Format("{0} {1}{2}{3}", Port.Config.Baud, Port.Config.Bits, Port.Config.ParityChar, Port.Config.Stopbit);
                 rs232.LedOn = !Port.Config.RS485;
                 rs485.LedOn = Port.Config.RS485;
@@ -248,19 +248,19 @@ namespace Main
 
                 if (Port.Status.HasFlag(SerPort.PortStatus.HWHS))
                 {
-                    tmp2 = "RTS/CTS";
+                    flow = "RTS/CTS";
                 }
                 if (Port.Status.HasFlag(SerPort.PortStatus.SWHS))
                 {
-                    if (tmp2 != "")
-                        tmp2 += "+";
-                    tmp2 += "XON/XOFF";
+                    if (flow != "")
+                        flow += "+";
+                    flow += "XON/XOFF";
                 }
-                if (tmp2 == "")
+                if (flow == "")
                 {
-                    tmp2 = "None";
+                    flow = "None";
                 }
-                handshakeStatus.Text = "Flow control: " + tmp2;
+                handshakeStatus.Text = "Flow control: " + flow;
 
                 messageControl1.EnableSending(virtualCheck.Checked);
                 ModuleStatus = ModuleStatusEnum.Green;

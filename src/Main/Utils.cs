@@ -321,7 +321,7 @@ namespace Main
             IntPtr hMenu = (IntPtr)TrackPopupMenu(GetSystemMenu(hWnd, false), 0x00000100, pos.X, pos.Y, 0, hWnd, IntPtr.Zero);
 
             if ((int)hMenu > 0)
-                SendMessage(hWnd, (int)0x112, (IntPtr)hMenu, IntPtr.Zero);
+                SendMessage(hWnd, 0x112, hMenu, IntPtr.Zero);
         }
 
         public static void WindowStartMove(IntPtr hWnd)

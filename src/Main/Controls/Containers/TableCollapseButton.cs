@@ -200,7 +200,7 @@ namespace Main.Controls.Containers
                         c = table.GetControlFromPosition(0, (row + 1) + i);
                         if (hide || Collapsed)
                         {
-                            rowStyles[row + i + 1].Height = (int)GetRowHeight(table, (row + 1) + i);
+                            rowStyles[row + i + 1].Height = GetRowHeight(table, (row + 1) + i);
                             table.RowStyles[(row + 1) + i].Height = 0;
                             table.RowStyles[(row + 1) + i].SizeType = SizeType.Absolute;
                             if (c != null) { c.Visible = false; }
