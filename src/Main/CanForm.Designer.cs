@@ -312,7 +312,7 @@ namespace Main
       this.Name = "CanForm";
       this.Text = "CAN";
       this.TopicId = "40000";
-      this.Load += new System.EventHandler(this.SerForm_Load);
+      this.Load += new System.EventHandler(this.CanForm_Load);
       this.VisibleChanged += new System.EventHandler(this.CanForm_VisibleChanged);
       this.Controls.SetChildIndex(this.tableLayoutPanel1, 0);
       this.tableLayoutPanel1.ResumeLayout(false);

@@ -240,7 +240,7 @@ namespace Main
       VirtualEnabledSet((uint)CanPort.PortMode.CAN_ENABLED_INST, (uint)Port.Mode);
     }
 
-    private void SerForm_Load(object sender, EventArgs e)
+    private void CanForm_Load(object sender, EventArgs e)
     {
     }
 

@@ -865,7 +865,7 @@ namespace Main
 			this.Name = "GsmStatusForm";
 			this.Text = "Cellular status";
 			this.TopicId = "100000";
-			this.VisibleChanged += new System.EventHandler(this.GsmForm_VisibleChanged);
+			this.VisibleChanged += new System.EventHandler(this.GsmStatusForm_VisibleChanged);
 			this.Resize += new System.EventHandler(this.GsmStatusForm_Resize);
 			this.Controls.SetChildIndex(this.layoutTable, 0);
 			this.statusTable.ResumeLayout(false);

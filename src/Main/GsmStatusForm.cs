@@ -389,7 +389,7 @@ namespace Main
 			comm.SetVoiceMode(GsmComm.GsmVoiceMode.GSM_MODE_MON, Visible | KeepMonitor);
 		}
 
-		private void GsmForm_VisibleChanged(object sender, EventArgs e)
+		private void GsmStatusForm_VisibleChanged(object sender, EventArgs e)
 		{
 			updateMon();
 		}

@@ -349,8 +349,8 @@ namespace Main
       this.Name = "IoForm";
       this.Text = "IO";
       this.TopicId = "30000";
-      this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
-      this.Load += new System.EventHandler(this.MainForm_Load);
+      this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.IoForm_FormClosing);
+      this.Load += new System.EventHandler(this.IoForm_Load);
       this.ResizeBegin += new System.EventHandler(this.IoForm_ResizeBegin);
       this.ResizeEnd += new System.EventHandler(this.IoForm_ResizeEnd);
       this.VisibleChanged += new System.EventHandler(this.IoForm_VisibleChanged);

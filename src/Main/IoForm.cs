@@ -1002,7 +1002,7 @@ namespace Main
     }
 
  
-    private void MainForm_Load(object sender, EventArgs e)
+    private void IoForm_Load(object sender, EventArgs e)
     {
       splitContainer1.Panel1MinSize = Utils.DpiScale(this, splitContainer1.Panel1MinSize);
       splitContainer1.Panel2MinSize = Utils.DpiScale(this, splitContainer1.Panel2MinSize);
@@ -1271,7 +1271,7 @@ namespace Main
     }
 
 
-    private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
+    private void IoForm_FormClosing(object sender, FormClosingEventArgs e)
     {
     }
 

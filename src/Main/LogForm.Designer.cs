@@ -47,8 +47,8 @@ namespace Main
 			this.ShowMonitor = false;
 			this.Text = "Global Log";
 			this.TopicId = "120000";
-			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
-			this.Load += new System.EventHandler(this.MainForm_Load);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.LogForm_FormClosing);
+			this.Load += new System.EventHandler(this.LogForm_Load);
 			this.Controls.SetChildIndex(this.logControl1, 0);
 			this.ResumeLayout(false);
 			this.PerformLayout();

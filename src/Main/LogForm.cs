@@ -108,12 +108,12 @@ namespace Main
 
 
 
-		private void MainForm_Load(object sender, EventArgs e)
+		private void LogForm_Load(object sender, EventArgs e)
 		{
 
 		}
 
-		private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
+		private void LogForm_FormClosing(object sender, FormClosingEventArgs e)
 		{
 		}
 

@@ -302,7 +302,7 @@ namespace Main
       this.mon_active = flag;
     }
 
-    private void GsmForm_VisibleChanged(object sender, EventArgs e) => this.UpdateMon();
+    private void SMSForm_VisibleChanged(object sender, EventArgs e) => this.UpdateMon();
 
     private void logControl1_LogEnabledChanged() => this.UpdateMon();
 
@@ -525,7 +525,7 @@ namespace Main
       this.Name = nameof (SMSForm);
       this.Text = "SMS";
       this.TopicId = "110000";
-      this.VisibleChanged += new EventHandler(this.GsmForm_VisibleChanged);
+      this.VisibleChanged += new EventHandler(this.SMSForm_VisibleChanged);
       this.Controls.SetChildIndex(this.tableLayoutPanel1, 0);
       this.statusPanel.ResumeLayout(false);
       this.statusPanel.PerformLayout();
