@@ -144,14 +144,14 @@ namespace ControlLibrary
         private static GraphicsPath HighlightArrowPath(Rectangle r, int border)
         {
             GraphicsPath gp = new GraphicsPath();
-            int w = r.Height - 2 * border;
-            int h = r.Width - 2 * border;
-            int cx = r.X + h / 2 + border;
-            gp.AddLine(r.X + border, r.Y + w / 3 + border, cx, r.Y + w / 3 + border);
-            gp.AddLine(cx, r.Y + w / 3 + border, cx, r.Y + border);
-            gp.AddLine(cx, r.Y + border, r.X + h + border, r.Y + w / 2 + border);
-            gp.AddLine(r.X + h + border, r.Y + w / 2 + border, r.X + border, r.Y + w / 2 + border);
-            gp.AddLine(r.X + border, r.Y + w / 2 + border, r.X + border, r.Y + w / 3 + border);
+            int h = r.Height - 2 * border;
+            int w = r.Width - 2 * border;
+            int cx = r.X + w / 2 + border;
+            gp.AddLine(r.X + border, r.Y + h / 3 + border, cx, r.Y + h / 3 + border);
+            gp.AddLine(cx, r.Y + h / 3 + border, cx, r.Y + border);
+            gp.AddLine(cx, r.Y + border, r.X + w + border, r.Y + h / 2 + border);
+            gp.AddLine(r.X + w + border, r.Y + h / 2 + border, r.X + border, r.Y + h / 2 + border);
+            gp.AddLine(r.X + border, r.Y + h / 2 + border, r.X + border, r.Y + h / 3 + border);
             gp.CloseFigure();
             return gp;
         }

@@ -127,9 +127,9 @@ namespace ControlLibrary
         /// </summary>
         private void drawButton(Graphics g, System.Drawing.Rectangle r, bool hasFocus)
         {
-            using (SolidBrush path = new SolidBrush(switchColor))
+            using (SolidBrush brush = new SolidBrush(switchColor))
             {
-                g.FillRectangle(path, r);
+                g.FillRectangle(brush, r);
             }
 
         }

@@ -38,7 +38,7 @@ namespace virtIO
 
         public DigControl()
         {
-            Click += (nameLabel_Click);
+            Click += (DigControl_Click);
             currentFont = normalFont;
 
             SetStyle(ControlStyles.UserMouse, true);
@@ -190,7 +190,7 @@ namespace virtIO
             if (ValueChanged != null) ValueChanged(this, e);
         }
 
-        void nameLabel_Click(object sender, EventArgs e)
+        void DigControl_Click(object sender, EventArgs e)
         {
             if (editable && !ReadOnly)
             {

@@ -12,10 +12,10 @@ namespace virtIO
             controls = new LEDControl[] { };
 
             SetControls(controls);
-            MaxCountChanged += new CountEventHandler(LEDControl_MaxCountChanged);
+            MaxCountChanged += new CountEventHandler(LEDPanel_MaxCountChanged);
         }
 
-        private void LEDControl_MaxCountChanged(int newCount)
+        private void LEDPanel_MaxCountChanged(int newCount)
         {
             if (newCount != controls.Length)
             {

@@ -17,10 +17,10 @@ namespace virtIO
             swChangedEvent = new EventHandler(SWValueChanged);
 
             SetControls(controls);
-            MaxCountChanged += new CountEventHandler(DIPanel_MaxCountChanged);
+            MaxCountChanged += new CountEventHandler(SWPanel_MaxCountChanged);
         }
 
-        private void DIPanel_MaxCountChanged(int newCount)
+        private void SWPanel_MaxCountChanged(int newCount)
         {
             if (newCount != controls.Length)
             {
