@@ -23,7 +23,7 @@ namespace ControlLibrary
         /// Has the low Count bits set; it starts at 15 to match the four visible switches.
         /// </summary>
         private ushort mask = 15;
-        private int count = 4;
+        private int count = MAX_SWITCHES;
         /// <summary>
         /// True while UpdateSW is writing the switches, so the change handler ignores the events
         /// this causes.

@@ -363,8 +363,7 @@ namespace GPS
 				return;
 			if (converters.ContainsKey(currentSystem))
 			{
-				var x = converters[currentSystem].Value;
-				currentValue = x;
+				currentValue = converters[currentSystem].Value;
 			}
 			currentSystem = system;
 			updateText();

@@ -532,15 +532,11 @@ namespace GPS
 
         private void selectAllToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            var menu = (sender as ToolStripMenuItem).Owner;
-
             updateSelection(contextColIndex, true);
         }
 
         private void unselectAllToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            var menu = (sender as ToolStripMenuItem).Owner;
-
             updateSelection(contextColIndex, false);
         }
 

@@ -71,7 +71,7 @@ namespace WrapMiscDLL
         {
             if (g.MeasureString(s, font).Width > width)
             {
-                int dlen = Math.Max(0, (int)((float)s.Length * (((float)width / g.MeasureString(s, font).Width))));
+                int dlen = Math.Max(0, (int)(s.Length * (width / g.MeasureString(s, font).Width)));
                 while (dlen > 0 && g.MeasureString(s.Substring(0, dlen) + "...", font).Width > width)
                 {
                     dlen--;

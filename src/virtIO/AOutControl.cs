@@ -164,7 +164,7 @@ namespace virtIO
 
                 using (var barBrushL = new LinearGradientBrush(barArea, barBaseColor, barLightColor, LinearGradientMode.Vertical))
                 {
-                    g.FillRectangle(barBrushL, new Rectangle(barArea.X, barArea.Y, barArea.Width, barArea.Height));
+                    g.FillRectangle(barBrushL, barArea);
                 }
                 using (var barOveral = new LinearGradientBrush(barArea, Color.FromArgb(0xff, Color.White), Color.FromArgb(0, Color.White), LinearGradientMode.Vertical))
                 {

@@ -57,10 +57,8 @@ namespace virtIO
             if (autoSize)
             {
                 // Text is measured in the bold font so it fits whether or not it is highlighted.
-                // Example: a scaled offset of 20 plus text measuring 40 gives NeededWidth 60, and
-                // the float is truncated by the cast.
-                float w = Main.Utils.DpiScale(this, ReservedLeft)  + TextRenderer.MeasureText(this.Text, highlightfont).Width;
-                NeededWidth = (int)w;
+                // Example: a scaled offset of 20 plus text measuring 40 gives NeededWidth 60.
+                NeededWidth = Main.Utils.DpiScale(this, ReservedLeft)  + TextRenderer.MeasureText(this.Text, highlightfont).Width;
             }
             else
             {
@@ -124,11 +122,11 @@ namespace virtIO
             format.FormatFlags = System.Drawing.StringFormatFlags.NoWrap;
             format.LineAlignment = System.Drawing.StringAlignment.Center;
 
-            // maxWidth is the text's left edge, the scaled offset plus right padding. The text
+            // textLeft is the text's left edge, the scaled offset plus right padding. The text
             // fills the rest of the width on one line, centred vertically, ending in an ellipsis
             // when too long and grey when disabled.
-            int maxWidth = Main.Utils.DpiScale(this, ReservedLeft) + Padding.Right;
-            g.DrawString(this.Text, font, this.Enabled ? System.Drawing.SystemBrushes.ControlText : System.Drawing.SystemBrushes.ControlDark, new System.Drawing.Rectangle(maxWidth, this.ClientRectangle.Y, this.ClientRectangle.Width - maxWidth, this.ClientRectangle.Height), format);
+            int textLeft = Main.Utils.DpiScale(this, ReservedLeft) + Padding.Right;
+            g.DrawString(this.Text, font, this.Enabled ? System.Drawing.SystemBrushes.ControlText : System.Drawing.SystemBrushes.ControlDark, new System.Drawing.Rectangle(textLeft, this.ClientRectangle.Y, this.ClientRectangle.Width - textLeft, this.ClientRectangle.Height), format);
             format.Dispose();
         }
 
