@@ -203,6 +203,8 @@ namespace Main
 
 			try
 			{
+				// Closed before the password tool runs, so the configuration is complete even if
+				// password creation fails.
 				using (System.IO.StreamWriter f = new System.IO.StreamWriter(cfg_file))
 				{
 					f.WriteLine("pid_file " + System.IO.Path.Combine(Data.StoragePaths.P.MqttConfigFolder, "pid_file"));
@@ -210,9 +212,6 @@ namespace Main
 					f.WriteLine("protocol mqtt");
 					// if password_file set then we only accept local connections with authentication.
 					f.WriteLine("password_file " + pwfile);
-					// Closed before the password tool runs, so the configuration is complete even if
-					// password creation fails.
-					f.Close();
 				}
 
 				// See if password file exists. If it doesn't, make it using mosquitto_passwd.exe

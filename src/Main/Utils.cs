@@ -69,7 +69,6 @@ namespace Main
                 using (fileStream = new FileStream(filename, FileMode.Create, FileAccess.Write))
                 {
                     ser.Serialize(fileStream, data);
-                    fileStream.Close();
                 }
                 return true;
             }
