@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Main.Data;
 using Main.Properties;
 using MQTTnet.Client;
@@ -119,6 +122,42 @@ namespace InstExec.Tests
             Device.Publish("/lost", new byte[] { 0 });
             Assert.Equal(new byte[] { 0 }, Device.WaitSent("/attach", null, 12000));
             Assert.True(WaitFor(() => Comm.DeviceConnected, 12000));
+        }
+
+        [Fact]
+        public void FailedConnectIsRetriedAfterAPause()
+        {
+            // a server that closes each connection at once: every connect fails
+            var server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            int attempts = 0;
+            Task.Run(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        server.AcceptTcpClient().Close();
+                        Interlocked.Increment(ref attempts);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            });
+            var comm = new DeviceComm { Host = "127.0.0.1", Port = ((IPEndPoint)server.LocalEndpoint).Port, User = "u", Pass = "p" };
+            try
+            {
+                comm.Connect(Device.Serial);
+                Thread.Sleep(2000);
+                Assert.Equal(1, attempts);
+                Assert.True(WaitFor(() => attempts == 2, 8000));
+            }
+            finally
+            {
+                comm.Disconnect();
+                server.Stop();
+            }
         }
 
         [Fact]

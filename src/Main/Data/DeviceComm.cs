@@ -160,7 +160,12 @@ namespace Main.Data
                     if (running)
                     {
                         Console.WriteLine("Async start connect");
-                        new Thread(DoConnect).Start();
+                        new Thread(() =>
+                        {
+                            Thread.Sleep(5000);
+                            if (running)
+                                DoConnect();
+                        }).Start();
                     }
                 }
                 );
@@ -358,6 +363,8 @@ namespace Main.Data
             Task<MQTTnet.Client.Connecting.MqttClientAuthenticateResult> t;
             lock(clientLock)
             {
+                if (connecting || client.IsConnected)
+                    return;
                 connecting = true;
                 t = client.ConnectAsync(options, CancellationToken.None);
                 t.ConfigureAwait(false);
