@@ -741,6 +741,8 @@ namespace Main
               comm.RegisterModule(newdev.BaseTopic + "/" + newdev.DOUT.Topic, DoutHandler, newdev);
               newDevices[i + 1] = newdev;
             }
+            if (count == 0)
+              SetDevices(newDevices);
           }
           break;
         case 0x04:
@@ -799,6 +801,8 @@ namespace Main
               ain += newdev.AIN.Count;
               aout += newdev.AOUT.Count;
             }
+            if (count == 0)
+              SetDevices(newDevices);
           }
           break;
         }

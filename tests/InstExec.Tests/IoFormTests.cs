@@ -225,6 +225,10 @@ namespace InstExec.Tests
             Assert.NotNull(Device.WaitSent("/IOEXT/0-3", p => p.Length == 5 && p[0] == 3 && BitConverter.ToUInt32(p, 1) == 0x00FF0018));
             Ui.Run(() => { Get<CheckBox>("extMissing").Checked = false; Get<CheckBox>("extBadCfg").Checked = false; });
             Assert.NotNull(Device.WaitSent("/IOEXT/0-3", p => p.Length == 5 && p[0] == 3 && BitConverter.ToUInt32(p, 1) == 0));
+
+            // A list of no modules leaves the onboard IO alone.
+            Device.Publish("/D2C/IOEXT", ExtList());
+            Assert.True(Ui.WaitFor(() => Get<ListBox>("deviceList").Items.Count == 1));
         }
 
         [Fact]
