@@ -197,7 +197,7 @@ namespace GPS
 						return false;
 					if (!int.TryParse(m.Groups[2].Value, out data.min))
 						return false;
-					if (!int.TryParse(m.Groups[3].Value, out data.decMin))
+					if (!int.TryParse(m.Groups[3].Value.PadRight(4, '0'), out data.decMin))
 						return false;
 					char z = m.Groups[4].Value[0];
 					if (Direction == CoordinateType.LATITUDE)

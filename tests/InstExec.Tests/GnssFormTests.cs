@@ -173,6 +173,13 @@ namespace InstExec.Tests
             {
                 Device.ClearSent();
                 Assert.Contains(",3351.2345,S,09812.3456,W,", Burst()[0]);
+
+                // Typed minutes with fewer than four decimals keep their value; the GGA sent parses.
+                Ui.Run(() => { Get<CoordinateBox>("lonCoord").Text = "98 12.5W"; form.ValidateChildren(); });
+                Device.ClearSent();
+                var burst = Burst();
+                Assert.Contains(",09812.5000,W,", burst[0]);
+                Assert.True(new Main.Modules.GNSS.GGA().Parse(burst.Last()));
             }
             finally
             {

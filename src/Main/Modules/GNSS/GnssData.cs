@@ -196,7 +196,7 @@ namespace Main.Modules.GNSS
         public override bool Parse(string nmea)
         {
             string[] sp = nmea.Split(',');
-            if (sp.Length < 17)
+            if (sp.Length < 15)
                 return false;
 
             Time = new GnssTime(sp[1]);
