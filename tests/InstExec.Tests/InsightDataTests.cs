@@ -303,6 +303,14 @@ namespace InstExec.Tests
             Assert.Equal(Request(5, THR_REF, PT, 0, 0, 4), Device.WaitSent("/IE", p => p[0] == 5));
             Device.Publish("/D2C/IE", Reply(6, THR_REF, PT, -1, BitConverter.GetBytes(2500)));
             Assert.True(Ui.WaitFor(() => pt.Data.Valid && ((DIntData)pt.Data).Value == 2500));
+
+            // a frame in code the list does not cover is shown unknown
+            Device.Publish("/D2C/IE", Msg(w =>
+            {
+                w.Write((byte)0x12); w.Write((byte)0); w.Write((ushort)1); w.Write(PROGRAM); w.Write(0); w.Write(THR_REF);
+                w.Write((ushort)2); w.Write(0x30u); w.Write(0xFFFF0u); w.Write(0u); w.Write(0x210u);
+            }));
+            Assert.True(Ui.WaitFor(() => td.CodeTreeNodes[0].Node.Name == "<Unknown>"));
         }
 
         [Fact]

@@ -466,7 +466,7 @@ namespace Main.Modules.Core
             for(int i = 0;i < stack.Count;i++)
             {
                 s += stack[i].ToString() + Environment.NewLine;
-                if(stack[i].entry.HasVars()) {
+                if(stack[i].entry != null && stack[i].entry.HasVars()) {
                     s += stack[i].entry.VarString();
                 }
             }
@@ -612,7 +612,7 @@ namespace Main.Modules.Core
                 nodes[i] = CreateStackCodeNode(i, thr_node.task, td, stack[i]);
 
                 if (i > 0) {
-                    if (stack[i].NodeRef != null && stack[i-1].entry.type == StackEntryType.FUNCTION_BLOCK) {
+                    if (stack[i].NodeRef != null && stack[i-1].entry != null && stack[i-1].entry.type == StackEntryType.FUNCTION_BLOCK) {
                         nodeData block = stack[i].NodeRef.GetBlock(VarType.MakeRef(stack[i-1].stack_ref, VarType.FUB));
 
                         if(block != null) {
