@@ -488,7 +488,7 @@ namespace Main {
                     var buffer = new byte[3 + len];
                     buffer[0] = 0x04;   // RX packet
                     BitConverter.GetBytes(len).CopyTo(buffer, 1);
-                    data.CopyTo(buffer, 3);
+                    Array.Copy(data, 0, buffer, 3, len);
                     DeviceComm.Instance.SendData(topic, buffer);
                 }
             }
