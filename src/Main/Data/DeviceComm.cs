@@ -163,8 +163,7 @@ namespace Main.Data
                         new Thread(() =>
                         {
                             Thread.Sleep(5000);
-                            if (running)
-                                DoConnect();
+                            DoConnect();
                         }).Start();
                     }
                 }
@@ -363,7 +362,7 @@ namespace Main.Data
             Task<MQTTnet.Client.Connecting.MqttClientAuthenticateResult> t;
             lock(clientLock)
             {
-                if (connecting || client.IsConnected)
+                if (!running || connecting || client.IsConnected)
                     return;
                 connecting = true;
                 t = client.ConnectAsync(options, CancellationToken.None);
